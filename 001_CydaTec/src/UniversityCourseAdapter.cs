@@ -1,0 +1,102 @@
+#region
+
+using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using CydaTec.Util;
+using Android.Graphics;
+using System.Net;
+using UrlImageViewHelper;
+
+#endregion
+
+namespace CydaTec
+{
+    /// <summary>
+    /// List adapter for course rows; GetItemId returns the position, not the course id.
+    /// </summary>
+    internal class UniversityCourseAdapter : BaseAdapter<UniversityCourseItem>
+    {
+        private List<UniversityCourseItem> items;
+        private Activity context;
+
+        public UniversityCourseAdapter(Activity context, List<UniversityCourseItem> items)
+        {
+            this.context = context;
+            this.items = items;
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public override UniversityCourseItem this[int position]
+        {
+            get { return items[position]; }
+        }
+
+        public override int Count
+        {
+            get { return items.Count; }
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            var item = items[position];
+            var view = convertView;
+            if (view == null)
+            {
+                view = context.LayoutInflater.Inflate(Resource.Layout.coursemain_list_item, null);
+            }
+            // Only the "&amp;" entity is decoded; any other HTML entity appears as is.
+            view.FindViewById<TextView>(Resource.Id.title).Text = item.title.Replace("&amp;", "&");
+            // effectivedate must parse with the device culture or Convert.ToDateTime throws.
+            view.FindViewById<TextView>(Resource.Id.effectiveDate).Text = Convert.ToDateTime(item.effectivedate).ToString("yyyy/MM/dd");
+            view.FindViewById<TextView>(Resource.Id.level).Text = item.level;
+            // A point value of "0" hides the whole Points row; an earlier value on a reused view
+            // is not restored.
+            if (!item.point.Equals("0"))
+            { 
+                view.FindViewById<TextView>(Resource.Id.point).Text = item.point;
+            }
+            else
+            {
+                view.FindViewById<LinearLayout>(Resource.Id.Points).Visibility = ViewStates.Gone;
+            }
+
+            if (!item.credits.Equals("0"))
+            {
+                view.FindViewById<TextView>(Resource.Id.credits).Text = item.credits;
+            }
+            else
+            {
+                view.FindViewById<LinearLayout>(Resource.Id.Credits).Visibility = ViewStates.Gone;
+            }
+
+            // Downloads the image synchronously inside GetView on every bind, with no cache.
+            view.FindViewById<ImageView>(Resource.Id.image).SetImageBitmap(GetImageBitmapFromUrl(item.image));
+            return view;
+        }
+
+        /// <summary>
+        /// Returns null for an empty download; DownloadData throws on network errors.
+        /// </summary>
+        private Bitmap GetImageBitmapFromUrl(string url)
+        {
+            Bitmap imageBitmap = null;
+            using (var client = new WebClient())
+            {
+                var imageBytes = client.DownloadData(url);
+                if (imageBytes != null && imageBytes.Length > 0)
+                {
+                    imageBitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
+                }
+            }
+            return imageBitmap;
+        }
+    }
+}
