@@ -46,7 +46,7 @@ namespace Device
     public sealed class Phone
     {
         static readonly IWebProxy NoNetwork = new WebProxy("http://127.0.0.1:9");
-        IWebProxy httpProxy, webRequestProxy;
+        static IWebProxy httpProxy, webRequestProxy;
 
         /// <summary>Sets up a phone with the app installed (state reset, options applied); "launch" starts the app.</summary>
         public Phone(Options options)
@@ -58,6 +58,7 @@ namespace Device
             SP.LocaleCountry = options.Locale;
             SP.Imei = options.Imei;
             SP.LoadApp(Assembly.Load(options.App));
+            Network(true);
             Network(!options.Offline);
         }
 
@@ -142,18 +143,17 @@ namespace Device
         static string Unquote(string s) => s.Length >= 2 && s[0] == '"' && s[s.Length - 1] == '"' ? s.Substring(1, s.Length - 2) : s;
 
         /// <summary>The network switch: off, the app's own HTTP requests fail too (their proxy goes nowhere).</summary>
-        void Network(bool on)
+        static void Network(bool on)
         {
-            if (on == SP.NetworkOn && httpProxy == null) return;
             SP.NetworkOn = on;
-            if (!on)
+            if (!on && httpProxy == null)
             {
-                httpProxy ??= HttpClient.DefaultProxy;
-                webRequestProxy ??= WebRequest.DefaultWebProxy;
+                httpProxy = HttpClient.DefaultProxy;
+                webRequestProxy = WebRequest.DefaultWebProxy;
                 HttpClient.DefaultProxy = NoNetwork;
                 WebRequest.DefaultWebProxy = NoNetwork;
             }
-            else if (httpProxy != null)
+            else if (on && httpProxy != null)
             {
                 HttpClient.DefaultProxy = httpProxy;
                 WebRequest.DefaultWebProxy = webRequestProxy;

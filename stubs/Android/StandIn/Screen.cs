@@ -47,7 +47,7 @@ namespace StandIn
         {
             lock (Am.Shade)
                 return Am.Shade.Count == 0 ? "notifications: none" : "notifications:\n" + string.Join("\n", Am.Shade.Select((x, i) =>
-                    "  [" + i + "] " + x.n.title + ": " + x.n.text + (x.n.max > 0 || x.n.indeterminate ? " (progress " + (x.n.indeterminate ? "?" : x.n.progress + "/" + x.n.max) + ")" : "")));
+                    "  [" + i + "] " + (x.n.title ?? AppInfo.Label) + ": " + x.n.text + (x.n.max > 0 || x.n.indeterminate ? " (progress " + (x.n.indeterminate ? "?" : x.n.progress + "/" + x.n.max) + ")" : "")));
         }
 
         static string Q(string s) => "\"" + (s ?? "").Replace("\n", "\\n") + "\"";

@@ -89,9 +89,9 @@ namespace Android.App
 
         internal string TitleText => title ?? AppInfo.Text(GetType().GetCustomAttributes(typeof(ActivityAttribute), false).OfType<ActivityAttribute>().FirstOrDefault()?.Label) ?? AppInfo.Label;
 
-        internal virtual bool CreateMenu(StandIn.Menu m) => OnCreateOptionsMenu(m);
+        internal bool CreateMenu(StandIn.Menu m) => OnCreateOptionsMenu(m);
 
-        internal virtual bool SelectItem(StandIn.MenuItem item) => OnOptionsItemSelected(item);
+        internal bool SelectItem(StandIn.MenuItem item) => OnOptionsItemSelected(item);
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -14,9 +14,10 @@ namespace Xamarin.ActionbarSherlockBinding.App
 
         public Views.MenuInflater SupportMenuInflater => new Views.MenuInflater.Impl(this);
 
-        internal override bool CreateMenu(global::StandIn.Menu m) => OnCreateOptionsMenu((Views.IMenu)m);
+        /// <summary>Final in ActionBarSherlock: the menu goes to the Sherlock overloads.</summary>
+        public sealed override bool OnCreateOptionsMenu(global::Android.Views.IMenu menu) => OnCreateOptionsMenu((Views.IMenu)menu);
 
-        internal override bool SelectItem(global::StandIn.MenuItem item) => OnOptionsItemSelected((Views.IMenuItem)item);
+        public sealed override bool OnOptionsItemSelected(global::Android.Views.IMenuItem item) => OnOptionsItemSelected((Views.IMenuItem)item);
     }
 
     public abstract class ActionBar : global::Java.Lang.Object
