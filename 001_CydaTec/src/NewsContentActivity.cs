@@ -132,7 +132,7 @@ namespace CydaTec
 
 		}
 
-		public override bool  OnCreateOptionsMenu(IMenu menu)
+		public override bool  OnCreateOptionsMenu(Xamarin.ActionbarSherlockBinding.Views.IMenu menu)
 		{
 			ISharedPreferences pref = PreferenceManager.GetDefaultSharedPreferences (this);
 			string UserSessionKey = pref.GetString ("UserSessionKey", null);
@@ -148,7 +148,7 @@ namespace CydaTec
 			return base.OnCreateOptionsMenu (menu);
 		}
 
-		public override bool OnOptionsItemSelected(IMenuItem item)
+		public override bool OnOptionsItemSelected(Xamarin.ActionbarSherlockBinding.Views.IMenuItem item)
 		{
 			ISharedPreferences pref = PreferenceManager.GetDefaultSharedPreferences (this);
 			ISharedPreferencesEditor editor = pref.Edit ();

@@ -226,7 +226,7 @@ namespace CydaTec
 		/// <summary>
 		/// Shared action bar menu handling, repeated in each sign-up screen.
 		/// </summary>
-		public override bool OnOptionsItemSelected (IMenuItem item)
+		public override bool OnOptionsItemSelected (Xamarin.ActionbarSherlockBinding.Views.IMenuItem item)
 		{
 			ISharedPreferences prefs = PreferenceManager.GetDefaultSharedPreferences (this);
 			ISharedPreferencesEditor editor = prefs.Edit ();

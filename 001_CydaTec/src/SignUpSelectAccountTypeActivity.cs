@@ -101,7 +101,7 @@ namespace CydaTec
 			};
 		}
 
-		public override bool OnOptionsItemSelected (IMenuItem item)
+		public override bool OnOptionsItemSelected (Xamarin.ActionbarSherlockBinding.Views.IMenuItem item)
 		{
 			ISharedPreferences prefs = PreferenceManager.GetDefaultSharedPreferences (this);
 			ISharedPreferencesEditor editor = prefs.Edit ();

@@ -13,7 +13,6 @@ using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using CydaTec.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,7 +6,6 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using CydaTec.Util;
 using Android.Graphics;
 using System.Net;
 using UrlImageViewHelper;

@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using Android.Net;
-using CydaTec.Util;
 using Xamarin.ActionbarSherlockBinding.App;
 using Android.Preferences;
 using Android.OS;

@@ -12,7 +12,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
-using CydaTec.Models;
 using Java.Util;
 using Xamarin.Android.Net;
 using System.Text;
@@ -21,8 +20,6 @@ using Android.Util;
 using Java.Net;
 using Java.IO;
 using Android.Net.Http;
-using ActionBarSherlockSample;
-using ActionBarSherlockSample.Adapters;
 
 namespace CydaTec.Fragments
 {

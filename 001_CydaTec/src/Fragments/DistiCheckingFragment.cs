@@ -12,13 +12,11 @@ using Android.Content.Res;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Support.V4.App;
-using CydaTec.Models;
 using Android.Graphics;
 using Android.Text;
 using Android.Views.InputMethods;
 using CydaTec.Fragments;
 using Java.Util;
-using ActionBarSherlockSample;
 
 namespace CydaTec.Fragments
 {
@@ -251,7 +249,7 @@ namespace CydaTec.Fragments
             ga.screenTracking(Activity, "DistQuery", userName);
 
             var endTime = DateTime.Now;
-            ga.timingTracking(Activity, "DistQuery", userName, startTime,endTime,"Load");
+            ga.timingTracking(Activity, "DistQuery", userName, startTime,endTime,"Load", null);
         }
 
         void etDistiCheck_TextChanged(object sender, Android.Text.TextChangedEventArgs e)

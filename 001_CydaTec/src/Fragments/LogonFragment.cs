@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using WebServiceModule;
 using Android.App;
 using Android.OS;
 using Android.Content;
@@ -17,7 +16,6 @@ using Android.Support.V4.Widget;
 using DK.Ostebaronen.Droid.ViewPagerIndicator;  
 using CydaTec.Fragments;
 using CydaTec.Adapters;  
-using CydaTec.Items;
 using Android.Text;
 using Android.Graphics;
 using Android.Gms.Analytics;

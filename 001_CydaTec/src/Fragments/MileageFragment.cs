@@ -20,12 +20,10 @@ using Android.Webkit;
 using Android.Widget;
 using CydaTec.Adapters;
 using CydaTec.Fragments;
-using CydaTec.Items;
 using DK.Ostebaronen.Droid.ViewPagerIndicator;
 using Java.Lang;
 using Java.Util;
 using Org.Json;
-using WebServiceModule;
 using PermissionChecker = Android.Support.V4.App.ActivityCompat;
 
 namespace CydaTec.Fragments

@@ -14,7 +14,6 @@ using Android.Widget;
 using Android.Webkit;
 using Java.IO;
 using CydaTec.Adapters;
-using CydaTec.Final;
 using CydaTec.Fragments;
 using Newtonsoft.Json.Linq;
 using Android.Net;
@@ -203,7 +202,7 @@ namespace CydaTec.Fragments
 					return;
 				}
 				string type = MimeTypeMap.Singleton.GetMimeTypeFromExtension(ext);
-				File file = new File (snDatas [e.Position].Image.Replace ("file:///", ""));
+				Java.IO.File file = new Java.IO.File (snDatas [e.Position].Image.Replace ("file:///", ""));
 				//设置intent的数据和类型属性
 				intent.SetDataAndType(Android.Net.Uri.FromFile(file), type);
 				//跳转

@@ -240,7 +240,7 @@ namespace CydaTec.Fragments
         {
             if (requestCode == 2)
             {
-                if (resultCode == (int)Android.Content.Result.Ok)
+                if (resultCode == (int)Android.App.Result.Ok)
                 {
                     String barcode = data.GetStringExtra("SCAN_RESULT");
                     String format = data.GetStringExtra("SCAN_RESULT_FORMAT");

@@ -121,7 +121,7 @@ namespace CydaTec.Fragments
         }
         void listView_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
         {
-            Intent snrkey = new Intent(Activity, typeof(Activity.NewsContentActivity));
+            Intent snrkey = new Intent(Activity, typeof(NewsContentActivity));
             snrkey.PutExtra("Title",datas[e.Position].title);
             snrkey.PutExtra("Date", datas[e.Position].create_date);
             snrkey.PutExtra("Guid", datas[e.Position].guid);

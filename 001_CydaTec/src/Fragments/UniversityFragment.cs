@@ -4,6 +4,7 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using Android.Preferences;
+using Android.Content;
 using Android.Support.V4.View;
 
 using DK.Ostebaronen.Droid.ViewPagerIndicator;
