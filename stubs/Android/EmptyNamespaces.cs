@@ -19,3 +19,6 @@ namespace Org.Json { internal sealed class ImportedNamespacePlaceholder { } }
 namespace Xamarin.Android { internal sealed class ImportedNamespacePlaceholder { } }
 namespace Xamarin.Android.Net { internal sealed class ImportedNamespacePlaceholder { } }
 namespace System.Json { internal sealed class ImportedNamespacePlaceholder { } }
+namespace Android.Support.V4.Widget { internal sealed class ImportedNamespacePlaceholder { } }
+namespace Android.Support.V4.View.Animation { internal sealed class ImportedNamespacePlaceholder { } }
+namespace Android.Support.V13.App { internal sealed class ImportedNamespacePlaceholder { } }

@@ -12,13 +12,6 @@ namespace StandIn.JPush
 {
     public static class PushService
     {
-        static PushService()
-        {
-            // Phone.Resetting is declared by the runtime part of the stand-in; looked up by name so
-            // that this file does not depend on it.
-            typeof(Phone).GetEvent("Resetting")?.AddEventHandler(null, new Action(Reset));
-        }
-
         public static string Address { get; set; } = Environment.GetEnvironmentVariable("JPUSH_SERVER") ?? "localhost:7000";
 
         internal static K Connection;

@@ -4,7 +4,7 @@ namespace StandIn
 {
     internal static class DataReset
     {
-        /// <summary>Called by Phone.Reset (from its Resetting event once core declares it).</summary>
+        /// <summary>Called by Phone.Reset.</summary>
         internal static void Run()
         {
             Android.Preferences.SharedPreferencesFile.Forget();

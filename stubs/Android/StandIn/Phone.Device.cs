@@ -17,9 +17,6 @@ namespace StandIn
 {
     public static partial class Phone
     {
-        /// <summary>Raised by Reset(), so that other parts of the stand-in clear their own state.</summary>
-        public static event Action Resetting;
-
         /// <summary>Ends the app process and clears the phone's state and settings (not its data folder).</summary>
         public static void Reset()
         {
@@ -35,7 +32,8 @@ namespace StandIn
             Imei = "356938035643809";
             InstalledPackages.Clear();
             PushTags.Clear();
-            Resetting?.Invoke();
+            DataReset.Run();
+            JPush.PushService.Reset();
         }
 
         /// <summary>Installs the app: its assembly holds the generated Resource class, the resources and the manifest.</summary>

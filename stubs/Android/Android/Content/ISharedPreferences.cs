@@ -14,6 +14,8 @@ namespace Android.Content
     {
         ISharedPreferencesEditor PutString(string key, string value);
 
+        ISharedPreferencesEditor PutInt(string key, int value);
+
         ISharedPreferencesEditor Remove(string key);
 
         void Apply();

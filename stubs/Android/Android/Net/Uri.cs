@@ -11,7 +11,8 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Impl(uriString);
 
-        /// <summary>For Uri.FromFile(Java.IO.File): "file://" and the file's path.</summary>
+        public static Uri FromFile(Java.IO.File file) => FromPath(file.Path);
+
         internal static Uri FromPath(string path) => new Impl("file://" + path);
 
         internal string Scheme => text.IndexOf(':') is int i && i > 0 ? text.Substring(0, i).ToLowerInvariant() : null;

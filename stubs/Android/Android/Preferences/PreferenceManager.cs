@@ -66,7 +66,7 @@ namespace Android.Preferences
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
-        private void Apply(Dictionary<string, string> changes)
+        private void Apply(Dictionary<string, object> changes)
         {
             lock (map)
             {
@@ -87,11 +87,17 @@ namespace Android.Preferences
         private sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
         {
             private readonly SharedPreferencesFile prefs;
-            private readonly Dictionary<string, string> changes = new Dictionary<string, string>();
+            private readonly Dictionary<string, object> changes = new Dictionary<string, object>();
 
             internal Editor(SharedPreferencesFile prefs) { this.prefs = prefs; }
 
             public ISharedPreferencesEditor PutString(string key, string value)
+            {
+                lock (changes) changes[key] = value;
+                return this;
+            }
+
+            public ISharedPreferencesEditor PutInt(string key, int value)
             {
                 lock (changes) changes[key] = value;
                 return this;

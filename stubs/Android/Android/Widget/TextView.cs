@@ -31,6 +31,8 @@ namespace Android.Widget
             }
         }
 
+        public Java.Lang.ICharSequence TextFormatted { set => Text = value?.ToString(); }
+
         public float TextSize { get; set; }
 
         public IMovementMethod MovementMethod { get; set; }

@@ -109,7 +109,8 @@ namespace Android.Support.V4.View
 
         internal abstract void Destroy(int position, Java.Lang.Object page);
 
-        /// <summary>The page's title: GetPageTitleFormatted's text (looked up by name, as the title type comes with Java.Lang).</summary>
-        internal string Title(int position) => GetType().GetMethod("GetPageTitleFormatted", new[] { typeof(int) })?.Invoke(this, new object[] { position })?.ToString();
+        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
+
+        internal string Title(int position) => GetPageTitleFormatted(position)?.ToString();
     }
 }
