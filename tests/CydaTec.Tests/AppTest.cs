@@ -1,0 +1,54 @@
+// Base of the app's job tests: the web API stand-in (one for the test run, its data fresh for each
+// test) as the HTTP proxy, and a new phone with an empty data folder, driven by the device's commands.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using StandIn.Server;
+
+namespace CydaTec.Tests
+{
+	public abstract class AppTest : IDisposable
+	{
+		static readonly ServerOptions server = StartServer();
+		readonly string data = Path.Combine(Path.GetTempPath(), "cydatec-test-" + Guid.NewGuid().ToString("N"));
+
+		protected readonly Device.Phone Phone;
+
+		protected AppTest()
+		{
+			server.Store = Store.Load();
+			server.StoreVersion = null;
+			Phone = new Device.Phone(new Device.Options { Data = data, Reset = true });
+		}
+
+		static ServerOptions StartServer()
+		{
+			var options = new ServerOptions();
+			WebApi.Start("http://127.0.0.1:0", options);
+			HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(options.Address);
+			return options;
+		}
+
+		/// <summary>The server's data and state in this test.</summary>
+		protected static ServerOptions Server => server;
+
+		/// <summary>Runs each command on the phone; gives the screen after the last.</summary>
+		protected string Run(params string[] commands)
+		{
+			string screen = null;
+			foreach (string command in commands) screen = Phone.Run(command);
+			return screen;
+		}
+
+		/// <summary>Launches the app and signs in on the sign-in screen (country: its row in country_name).</summary>
+		protected string SignIn(string user, int country, string password = "pass123") =>
+			Run("launch", "item spinnerCountry " + country, "type fieldUserName " + user, "type fieldUserPw " + password, "tap buttonLogin", "wait 1");
+
+		public void Dispose()
+		{
+			Phone.Run("quit");
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+	}
+}
