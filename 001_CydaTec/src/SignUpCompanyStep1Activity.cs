@@ -48,8 +48,7 @@ namespace CydaTec
             SupportActionBar.SetHomeButtonEnabled(true);
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
             SupportActionBar.Title = base.Resources.GetString(Resource.String.SignUp);
-            // This subtitle names the individual flow even though this is a company screen.
-            SupportActionBar.Subtitle = base.Resources.GetString(Resource.String.SignUpAsIndividual);
+            SupportActionBar.Subtitle = base.Resources.GetString(Resource.String.SignUpAsCompany);
             ISharedPreferences prefs = PreferenceManager.GetDefaultSharedPreferences(this);
             SignUpCountryCode = prefs.GetString("SignUpCountryCode", null);
             try

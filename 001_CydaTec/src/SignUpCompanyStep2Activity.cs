@@ -116,7 +116,7 @@ namespace CydaTec
                                                 Intent intent = new Intent(this, typeof(MainActivity));
                                                 // ClearTask drops every sign-up screen so Back
                                                 // cannot reopen a finished form.
-                                                intent.SetFlags(ActivityFlags.ClearTask);
+                                                intent.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                                                 StartActivity(intent);
                                                 Finish();
                                             });

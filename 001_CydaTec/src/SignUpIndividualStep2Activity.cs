@@ -178,10 +178,7 @@ namespace CydaTec
 											editor.Apply ();
 
 											Intent intent = new Intent (this, typeof(MainActivity));
-											// ClearTask only takes effect together with NewTask,
-											// so with this flag alone the back stack may not be
-											// cleared.
-											intent.SetFlags (ActivityFlags.ClearTask);
+											intent.SetFlags (ActivityFlags.ClearTask | ActivityFlags.NewTask);
 											StartActivity (intent);
 											Finish ();
 										});
