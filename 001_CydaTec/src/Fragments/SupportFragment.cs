@@ -32,9 +32,6 @@ namespace CydaTec.Fragments
 
         private void ShowContentRunnable()
         {
-            // Marks content empty and shown together, so the empty text set in OnActivityCreated
-            // is what the progress frame displays.
-            IsContentEmpty = true;
             ContentShown = true;
 
         }
