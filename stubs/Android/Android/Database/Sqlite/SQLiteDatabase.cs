@@ -130,6 +130,8 @@ namespace Android.Database.Sqlite
         /// </summary>
         private SqliteCommand Command(string sql, IEnumerable<string> args)
         {
+            // A worker thread of an ended app process (a service's timer) goes no further, as it ends with the process on a phone.
+            if (connection.State != System.Data.ConnectionState.Open && !StandIn.UiLoop.IsUiThread) System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
             var text = new StringBuilder();
             char quote = '\0';
             int n = 0;
