@@ -66,6 +66,7 @@ namespace StandIn
             foreach (var s in Services.Values.ToList())
                 try { s.OnDestroy(); } catch (Exception) { }
             Services.Clear();
+            Android.Database.Sqlite.SQLiteOpenHelper.CloseAll();
             Stack.Clear();
             Dialogs.Clear();
             app = null;

@@ -130,6 +130,13 @@ namespace Android.Database.Sqlite
         /// </summary>
         private SqliteCommand Command(string sql, IEnumerable<string> args)
         {
+            // Closed when its process ended: a thread the app left running (a service's timer) stops
+            // here, as it dies with the process on Android, instead of failing on the closed file.
+            if (connection.State != System.Data.ConnectionState.Open)
+            {
+                if (StandIn.UiLoop.IsUiThread) throw new StandIn.ProcessEnd();
+                System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
+            }
             var text = new StringBuilder();
             char quote = '\0';
             int n = 0;
