@@ -126,9 +126,8 @@ namespace CydaTec.Fragments
                 ListItemClicked("aboutUs"); 
             };
 
-            // Each later tile is filled in only when the list is long enough. Tiles that are
-            // skipped keep whatever text and icon the layout defines, and get no click handler.
-            // Only support is hidden when missing.
+            // Each later tile is filled in only when the list is long enough. Tiles beyond the
+            // list are hidden at the end of this region.
             if (functions.Count >= 4)
             {
                 TextView txtAGP = view.FindViewById<TextView>(Resource.Id.txt_AGP);
@@ -232,6 +231,9 @@ namespace CydaTec.Fragments
                     ListItemClicked(functions[8].index);
                 };
             }
+            int[] slots = { Resource.Id.layout_AGP, Resource.Id.layout_MainCourse, Resource.Id.layout_Support, Resource.Id.layout_News, Resource.Id.layout_DistiQuery, Resource.Id.layout_Bonus };
+            for (int i = functions.Count - 3; i < slots.Length; i++)
+                view.FindViewById<LinearLayout>(slots[i]).Visibility = ViewStates.Gone;
             #endregion Product
 			
 			return view;
@@ -415,9 +417,7 @@ namespace CydaTec.Fragments
 			distiQuery.icon = Resource.Drawable.Func_DistiCheck;
 			distiQuery.drawerIcon = Resource.Drawable.main_disticheck;
 			
-			// Despite the array name, the item is added only when the country is absent from this
-			// list.
-			if (Array.IndexOf(Resources.GetStringArray(Resource.Array.HasDistiCheckCountry), countryCode) < 0)
+			if (Array.IndexOf(Resources.GetStringArray(Resource.Array.HasDistiCheckCountry), countryCode) >= 0)
 			    currentList.Add(distiQuery);
 			
 			// This item is built but never added. With deal registration always last, index 8 can
