@@ -1365,7 +1365,7 @@ namespace CydaTec
 				memoryStream.Position = 0;
 				
 				using (var gZipStream = new System.IO.Compression.GZipStream(memoryStream, System.IO.Compression.CompressionMode.Decompress)) {
-					gZipStream.Read(buffer, 0, buffer.Length);
+					gZipStream.ReadExactly(buffer, 0, buffer.Length);
 				}
 				
 				var ret = System.Text.Encoding.UTF8.GetString(buffer);

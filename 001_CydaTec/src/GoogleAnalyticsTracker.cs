@@ -102,7 +102,7 @@ namespace CydaTec
 			tracker.Send (screenViewBuilder.Build());
 		}
 
-		public void eventTracking(Activity activity, string fragmentName, string uid, string action, string label)
+		public void eventTracking(Context activity, string fragmentName, string uid, string action, string label)
 		{
 			googleAnalyticsInstance = GoogleAnalytics.GetInstance(activity);
 			tracker = googleAnalyticsInstance.NewTracker (GAID);

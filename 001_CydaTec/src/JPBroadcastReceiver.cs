@@ -60,7 +60,7 @@ namespace CydaTec
 				Log.Debug("JPBroadcastReceiver", "接收到推送下來的通知的Extra: " + extra);
 				Log.Info("JPBroadcastReceiver", bundle.GetString(CN.Jpush.Android.Api.JPushInterface.ExtraAlert));
 
-				ga.eventTracking(null, "Push", account, "Receive", title);
+				ga.eventTracking(context, "Push", account, "Receive", title);
 			}
 			else if (CN.Jpush.Android.Api.JPushInterface.ActionNotificationOpened.Equals(intent.Action))
 			{
@@ -70,7 +70,7 @@ namespace CydaTec
 				extra = bundle.GetString(CN.Jpush.Android.Api.JPushInterface.ExtraExtra);
 				title = bundle.GetString(CN.Jpush.Android.Api.JPushInterface.ExtraAlert);
 
-				ga.eventTracking(null, "Push", account, "Click", title);
+				ga.eventTracking(context, "Push", account, "Click", title);
 
 				// The extra is a JSON object whose keys map to JPushExtraItem, e.g.
 				// {"MsgType":"News","Guid":"…","OrgTitle":"…"}.

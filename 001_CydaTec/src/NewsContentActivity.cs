@@ -107,6 +107,7 @@ namespace CydaTec
 						newsLayout.Visibility = ViewStates.Gone;
 
 						string content = this.Intent.GetStringExtra ("Content") ?? "";
+						guid = this.Intent.GetStringExtra ("Guid");
 						newsContent.LoadUrl (content);
 						newsContent.Settings.JavaScriptEnabled = true;
 					}
@@ -393,7 +394,7 @@ namespace CydaTec
 
 			if (newsItem.content != "" && newsItem.content != null) {
 				
-				newsItem.content = newsItem.content.Replace("'", "\\'") +
+				newsItem.content = newsItem.content +
 					"<style> div, p, span, table {max-width: 100%; width:auto; height: auto;} " +
 					"img {max-width: 100%; max-height: 100%; width:auto; height: auto;}</style>";
 				return newsItem; 
@@ -412,7 +413,7 @@ namespace CydaTec
 						"{max-width: 100%; width:auto; height: auto;} img {max-width: 100%; max-height: 100%; width:auto; height: auto;}</style>";
 
 					ContentValues values = new ContentValues ();
-					values.Put ("CONTENT", content.Replace ("'", "''"));
+					values.Put ("CONTENT", content);
 					DataDB.Update ("News", values, " GUID = ? ", new string[] { guid });
 				}
 				else{

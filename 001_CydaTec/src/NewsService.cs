@@ -94,12 +94,10 @@ namespace CydaTec
 									Log.Debug ("NewsService", "News Content Update - " + GUID);
 									string content = Data.decompress(getNewsContent [2]);
 
-									content = content.Replace ("'", "\\'") +
+									content = content +
 										"<style> div, p, span, table " +
 										"{max-width: 100%; width:auto; height: auto;} " +
 										"img {max-width: 100%; max-height: 100%; width:auto; height: auto;}</style>";
-
-									content = content.Replace ("'", "''");
 
 									ContentValues values = new ContentValues ();
 									values.Put ("CONTENT", content);

@@ -330,15 +330,13 @@ namespace CydaTec
                 {
                     // The server sends the literal text "null" for an unset modified date; the
                     // create date is used instead.
-                    if (item.modified_date.Equals("null"))
+                    if (item.modified_date == null || item.modified_date.Equals("null"))
                     {
                         item.modified_date = item.create_date;
                     }
                     ContentValues values = new ContentValues();
                     values.Put("GUID", item.guid.Trim());
-                    // Quotes are escaped by hand before insert; readers of TITLE see the escaped
-                    // form.
-                    values.Put("TITLE", item.title.Trim().Replace("\"", "\\\"").Replace("'", "''"));
+                    values.Put("TITLE", item.title.Trim());
                     values.Put("CREATE_DATE", item.create_date);
                     values.Put("MODIFIED_DATE", item.modified_date);
                     values.Put("CONTENT", item.content);

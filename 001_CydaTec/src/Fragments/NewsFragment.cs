@@ -159,11 +159,11 @@ namespace CydaTec.Fragments
 
                 foreach (NewsItem iData in datas)
                 {
-                    if (iData.modified_date.Equals("null")) { iData.modified_date = iData.create_date; }
+                    if (iData.modified_date == null || iData.modified_date.Equals("null")) { iData.modified_date = iData.create_date; }
 
                     ContentValues values = new ContentValues();
                     values.Put("GUID", iData.guid.Trim());
-                    values.Put("TITLE", iData.title.Trim().Replace("\"", "\\\"").Replace("'", "''"));
+                    values.Put("TITLE", iData.title.Trim());
                     values.Put("CREATE_DATE", iData.create_date);
                     values.Put("MODIFIED_DATE", iData.modified_date);
                     values.Put("CONTENT", iData.content);
