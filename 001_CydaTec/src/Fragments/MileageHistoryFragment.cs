@@ -261,8 +261,7 @@ namespace CydaTec.Fragments
 									message = Resources.GetString (Resource.String.SN_NO_ALREADY_CHECKED);
 									// Analytics is sent only when the stored memo differs from the
 									// new message, so retrying a row that keeps failing the same
-									// way is reported once. A null ERROR_MEMO throws here and the
-									// catch below skips the rest of the switch.
+									// way is reported once.
 									if (!cursor.GetString(cursor.GetColumnIndex("ERROR_MEMO")).Equals(message))
 									{
 										ga.exceptionTracking (Activity, "Mileage/History", userName, Resources.GetString (Resource.String.SN_NO_ALREADY_CHECKED), true);
@@ -292,8 +291,8 @@ namespace CydaTec.Fragments
 								case "-8":
 									// "-8" and "-14" end the login: the session and related keys
 									// are removed and the dialog's button restarts MainActivity,
-									// clearing the task. "-8" leaves message unchanged, so the row
-									// keeps the previous row's message or empty text.
+									// clearing the task.
+									message = Resources.GetString (Resource.String.DUPLICATE_LOGIN);
 									ISharedPreferencesEditor editor1 = preferences.Edit();
 									editor1.Remove("UserSessionKey");
 									editor1.Remove("Country");

@@ -72,7 +72,7 @@ namespace CydaTec.Fragments
             SQLiteDatabase db = helper.WritableDatabase;
             view.FindViewById<EditText>(Resource.Id.edit_SerialNo).SetRawInputType(Android.Text.InputTypes.TextFlagCapCharacters);
             view.FindViewById<EditText>(Resource.Id.edit_CN_WO_No).SetRawInputType(InputTypes.TextFlagCapCharacters);
-            TextView textViewNotice = view.FindViewById<TextView>(Resource.Id.textViewNotice);
+            textViewNotice = view.FindViewById<TextView>(Resource.Id.textViewNotice);
             view.FindViewById<EditText>(Resource.Id.edit_SerialNo).Text = (Activity.Intent.GetStringExtra("SerialNo") ?? "");
             Button BtnSave = view.FindViewById<Button>(Resource.Id.btnSave);
             Vibrator vb = (Vibrator)this.Activity.GetSystemService(Android.Content.Context.VibratorService);
@@ -151,6 +151,7 @@ namespace CydaTec.Fragments
                                     values.Put("KEYIN_DATE", (DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
                                     values.Put("UPLOAD_STATUS", "0");
                                     values.Put("IMAGE_NAME", _filePath);
+                                    values.Put("ERROR_MEMO", "");
                                     db.Insert("SerialNoHistory", null, values);
                                     if (txtSerialNo.Text.Equals(barcodeSerialNo))
                                     {

@@ -94,7 +94,10 @@ namespace StandIn
                 throw new InvalidOperationException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
             string kind = intent.component == null ? OutsideKind(intent) : null;
             if (intent.component == null && kind == null)
+            {
+                Phone.Log("intent: none " + intent);
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
+            }
             if (kind != null) Phone.Log("intent: " + kind + " " + intent);
             object target = requestCode < 0 ? null : (object)fragment ?? caller;
             UiLoop.Post(() => Launch(intent, kind, target, requestCode));

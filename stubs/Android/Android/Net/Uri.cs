@@ -11,7 +11,8 @@ namespace Android.Net
 
         public static Uri Parse(string uriString) => new Impl(uriString);
 
-        public static Uri FromFile(Java.IO.File file) => FromPath(file.Path);
+        // The file's absolute path; an app process's working directory is "/".
+        public static Uri FromFile(Java.IO.File file) => FromPath(file.Path.StartsWith("/") ? file.Path : "/" + file.Path);
 
         internal static Uri FromPath(string path) => new Impl("file://" + path);
 
