@@ -82,14 +82,15 @@ namespace CydaTec
         }
 
         /// <summary>
-        /// Returns null for an empty download; DownloadData throws on network errors.
+        /// Returns null for an empty or failed download (no network: the row shows no image).
         /// </summary>
         private Bitmap GetImageBitmapFromUrl(string url)
         {
             Bitmap imageBitmap = null;
             using (var client = new WebClient())
             {
-                var imageBytes = client.DownloadData(url);
+                byte[] imageBytes = null;
+                try { imageBytes = client.DownloadData(url); } catch (WebException) { }
                 if (imageBytes != null && imageBytes.Length > 0)
                 {
                     imageBitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);

@@ -94,6 +94,7 @@ namespace CydaTec
                     // strData stays empty with no network, and the resulting null course makes the
                     // field reads below throw.
                     datas = JsonConvert.DeserializeObject<UniversityCourseItem>(strData);
+                    Material = datas.attached == null ? null : Array.ConvertAll(datas.attached.file, f => f.url);
                 }
                 else
                 {
@@ -267,13 +268,12 @@ namespace CydaTec
 						ga.eventTracking(this, "University/Content/" + strCourseTitle, userName, "Click", "Testing");
 						if (Data.checkNetwork(this))
 						{
+							string link = datas.test;
 							if (Country.ToLower().Equals("china"))
 							{
-								// Appends pKey on every tap, so repeated taps make the parameter
-								// repeat in the URL.
-								datas.test = datas.test + "&pkey=" + pKey;
+								link = link + "&pkey=" + pKey;
 							}
-	                        Android.Net.Uri uri = Android.Net.Uri.Parse(datas.test);
+	                        Android.Net.Uri uri = Android.Net.Uri.Parse(link);
 	                        Intent intent = new Intent(Intent.ActionView, uri);
 	                        this.StartActivity(intent);
 						}

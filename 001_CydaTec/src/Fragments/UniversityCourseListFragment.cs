@@ -57,8 +57,8 @@ namespace CydaTec.Fragments
             string[] queryArgs = null;
             try
             {
-                // For China accounts the server is asked to refresh course access, then the local
-                // query runs with no filter, since query stays empty.
+                // For China accounts the server is asked to refresh course access; then, as for the
+                // other countries, the tab's cached courses are read.
                 if (Country.ToLower().Equals("china"))
                 {
                     if (Data.checkNetwork(Activity))
@@ -79,7 +79,7 @@ namespace CydaTec.Fragments
                         Toast.MakeText(Activity, Resources.GetString(Resource.String.networkFailMain), ToastLength.Short).Show(); 
                     }
                 }
-                else if (cti == null)//全部
+                if (cti == null)//全部
                     query = null;
                 else
                 {

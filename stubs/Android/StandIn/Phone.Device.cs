@@ -153,17 +153,18 @@ namespace StandIn
             });
         }
 
-        /// <summary>Taps row n of a list or grid, picks item n of a spinner, or tab n of a page indicator or pager.</summary>
+        /// <summary>Taps row n of a list or grid, picks item n of a spinner, or tab n of a page indicator or pager, or taps child n of a layout (views added without an id).</summary>
         public static void Item(string id, int n)
         {
             var v = Find<View>(id);
-            int count = v is AdapterView av ? av.rows.Count : v is TabPageIndicator ti ? ti.tabs.Count : v is ViewPager p ? p.adapter?.Count ?? 0 : -1;
+            int count = v is AdapterView av ? av.rows.Count : v is TabPageIndicator ti ? ti.tabs.Count : v is ViewPager p ? p.adapter?.Count ?? 0 : v is ViewGroup g ? g.children.Count : -1;
             if (count < 0) throw new UserError("'" + id + "' has no rows or tabs");
             if (n < 0 || n >= count) throw new UserError("'" + id + "' has no row " + n + " (it has " + count + ")");
             if (v is Spinner s) UiLoop.Post(() => s.Select(n));
             else if (v is AdapterView list) UiLoop.Post(() => list.Click(n));
             else if (v is TabPageIndicator ind) UiLoop.Post(() => ind.pager?.SetCurrent(n));
-            else UiLoop.Post(() => ((ViewPager)v).SetCurrent(n));
+            else if (v is ViewPager pager) UiLoop.Post(() => pager.SetCurrent(n));
+            else UiLoop.Post(((ViewGroup)v).children[n].Tap);
         }
 
         public static void Menu(string id)
