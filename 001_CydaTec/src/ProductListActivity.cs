@@ -31,6 +31,7 @@ namespace CydaTec
         private GridView gridView;
         private SearchView searchView;
         private DateTime startTime;
+        private bool loginClickAdded;
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
@@ -161,8 +162,9 @@ namespace CydaTec
                     Button buttonLogin = FindViewById<Button>(Resource.Id.buttonLogin);
                     Vibrator vb = (Vibrator)GetSystemService(Context.VibratorService);
                     ProgressBar progressBarLoading = FindViewById<ProgressBar>(Resource.Id.progressBarLoading);
-                    // A new Click handler is added each time Login is chosen, so choosing it again
-                    // makes one tap run the check several times.
+                    // The Click handler is added on the first opening of the panel only, so one
+                    // tap runs one check however often Login is chosen.
+                    if (!loginClickAdded)
                     buttonLogin.Click += delegate
                     {
                         vb.Vibrate(100);
@@ -193,12 +195,10 @@ namespace CydaTec
                                         e.PutString("UserSessionKey", result[6]);
                                         e.PutString("Country", spinner.SelectedItem.ToString());
                                         e.PutString("PasswordEncryption", EncodePw);
+                                        // The next launch signs in with this user.
+                                        e.PutString("UserName", userName = fieldUserName.Text);
                                         e.Apply();
                                         mmLayoutLogin.Visibility = ViewStates.Gone;
-                                        // This throws when the action bar has no tabs, landing in
-                                        // the catch below after the session has already been
-                                        // saved.
-                                        int cur = ActionBar.SelectedTab.Position;
                                         // Rebuilds the menu so OnCreateOptionsMenu switches to the
                                         // logged-in menu.
                                         InvalidateOptionsMenu();
@@ -219,6 +219,7 @@ namespace CydaTec
                             });
                         });
                     };
+                    loginClickAdded = true;
                     return true;
             }
             return base.OnOptionsItemSelected(item);

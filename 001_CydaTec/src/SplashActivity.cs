@@ -70,11 +70,11 @@ namespace CydaTec
 			editor.PutString ("IMEI", imei);
 			editor.Apply ();
 
-			// Read before checkLoginStatus runs, so a session key refreshed by that call is not
-			// the one used for the news request below.
 			string UserSessionKey = prefs.GetString("UserSessionKey", null);
 			string Country = prefs.GetString("Country", null);
             int VersionCode = prefs.GetInt("VersionCode", 0);
+            // The saved user, for the update prompt's hit (checkLoginStatus runs after it).
+            userName = prefs.GetString("UserName", null);
 
 			if (Data.checkNetwork(this))
 			{
@@ -82,6 +82,8 @@ namespace CydaTec
                 {
                     if(checkLoginStatus())
                     {
+                        // The news request below uses the session key this check just saved.
+                        UserSessionKey = prefs.GetString("UserSessionKey", null);
 				        try
 				        {
                             // 先做一 cache 大學
@@ -328,9 +330,9 @@ namespace CydaTec
                 List<Java.Lang.Object> NewsArgs = new List<Java.Lang.Object>();
                 foreach (NewsItem item in datas)
                 {
-                    // The server sends the literal text "null" for an unset modified date; the
-                    // create date is used instead.
-                    if (item.modified_date.Equals("null"))
+                    // The server sends the literal text "null" for an unset modified date, and
+                    // China rows have none; the create date is used instead.
+                    if (item.modified_date == null || item.modified_date.Equals("null"))
                     {
                         item.modified_date = item.create_date;
                     }
