@@ -1,9 +1,13 @@
 // Base of the app's job tests: the web API stand-in (one for the test run, its data fresh for each
 // test) as the HTTP proxy, and a new phone with an empty data folder, driven by the device's commands.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Threading;
+using Microsoft.Data.Sqlite;
 using StandIn.Server;
 
 namespace CydaTec.Tests
@@ -24,6 +28,9 @@ namespace CydaTec.Tests
 
 		static ServerOptions StartServer()
 		{
+			// The services' timer threads share the pool with the server and the app's blocking calls: with
+			// enough threads they are done before the next test's phone is set up.
+			ThreadPool.SetMinThreads(64, 64);
 			var options = new ServerOptions();
 			WebApi.Start("http://127.0.0.1:0", options);
 			HttpClient.DefaultProxy = WebRequest.DefaultWebProxy = new WebProxy(options.Address);
@@ -44,6 +51,22 @@ namespace CydaTec.Tests
 		/// <summary>Launches the app and signs in on the sign-in screen (country: its row in country_name).</summary>
 		protected string SignIn(string user, int country, string password = "pass123") =>
 			Run("launch", "item spinnerCountry " + country, "type fieldUserName " + user, "type fieldUserPw " + password, "tap buttonLogin", "wait 1");
+
+		/// <summary>The phone's saved preferences file.</summary>
+		protected static string Prefs() => System.IO.File.ReadAllText(Path.Combine(StandIn.Phone.DataDir, "shared_prefs", "default.xml"));
+
+		/// <summary>Rows of a query on the app's database, each row's values joined with "|".</summary>
+		protected static string[] Rows(string sql)
+		{
+			using var db = new SqliteConnection("Data Source=" + Path.Combine(StandIn.Phone.DataDir, "databases", "CydaTec") + ";Pooling=False");
+			db.Open();
+			using var cmd = db.CreateCommand();
+			cmd.CommandText = sql;
+			using var r = cmd.ExecuteReader();
+			var rows = new List<string>();
+			while (r.Read()) rows.Add(string.Join("|", Enumerable.Range(0, r.FieldCount).Select(i => r.IsDBNull(i) ? "null" : r.GetValue(i).ToString())));
+			return rows.ToArray();
+		}
 
 		public void Dispose()
 		{

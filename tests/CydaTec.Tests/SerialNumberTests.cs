@@ -2,7 +2,6 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace CydaTec.Tests
@@ -35,18 +34,6 @@ namespace CydaTec.Tests
 			foreach (var s in serials.Select(x => x.Split('/')))
 				screen = Run("type edit_SerialNo " + s[0], "type edit_CN_WO_No " + (s.Length > 1 ? s[1] : ""), "tap btnSave");
 			return screen;
-		}
-
-		static string[] Rows(string sql)
-		{
-			using var db = new SqliteConnection("Data Source=" + Path.Combine(StandIn.Phone.DataDir, "databases", "CydaTec") + ";Pooling=False");
-			db.Open();
-			using var cmd = db.CreateCommand();
-			cmd.CommandText = sql;
-			using var r = cmd.ExecuteReader();
-			var rows = new System.Collections.Generic.List<string>();
-			while (r.Read()) rows.Add(string.Join("|", Enumerable.Range(0, r.FieldCount).Select(i => r.IsDBNull(i) ? "null" : r.GetValue(i).ToString())));
-			return rows.ToArray();
 		}
 
 		[Fact]
@@ -131,7 +118,7 @@ namespace CydaTec.Tests
 			Assert.Contains("Status \"Your account was signed in on another device. Please sign in again.\"", screen);
 			Assert.Contains("dialog: \"Your account was signed in on another device. Please sign in again.\" [OK]", screen);
 			Assert.StartsWith("activity: MainActivity", Run("dialog OK"));
-			Assert.DoesNotContain("UserSessionKey", System.IO.File.ReadAllText(Path.Combine(StandIn.Phone.DataDir, "shared_prefs", "default.xml")));
+			Assert.DoesNotContain("UserSessionKey", Prefs());
 		}
 
 		[Fact]
@@ -148,10 +135,10 @@ namespace CydaTec.Tests
 			Assert.Matches("^outside: gallery android.intent.action.VIEW file:///\\S+/DCIM/CydaTec/IMG_\\d+.jpg type=image/jpeg", Run("item listViewSnHistory 1"));
 		}
 
-		/// <summary>Signs in as au.dealer and taps the distributor check tile.</summary>
+		/// <summary>Signs in as tw.dealer (Taiwan has the distributor check) and taps its tile.</summary>
 		string OpenDistiCheck()
 		{
-			string tiles = SignIn("au.dealer", 3);
+			string tiles = SignIn("tw.dealer", 0);
 			string tile = Regex.Matches(tiles.Substring(0, tiles.IndexOf("\"Distributor check\"")), @"LinearLayout (layout_\w+)").Last().Groups[1].Value;
 			return Run("tap " + tile);
 		}

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace CydaTec.Tests
@@ -8,24 +6,7 @@ namespace CydaTec.Tests
 	/// <summary>Launch, sign in, sign out, exit, the update prompt and the analytics hits.</summary>
 	public class SessionTests : AppTest
 	{
-		static string Prefs() => System.IO.File.ReadAllText(Path.Combine(StandIn.Phone.DataDir, "shared_prefs", "default.xml"));
-
 		static bool SignedIn(string prefs) => new[] { "UserSessionKey", "Country", "PasswordEncryption" }.Any(k => prefs.Contains("name=\"" + k + "\""));
-
-		static long NewsRows()
-		{
-			using var db = new SqliteConnection("Data Source=" + Path.Combine(StandIn.Phone.DataDir, "databases", "CydaTec") + ";Pooling=False");
-			db.Open();
-			using var cmd = new SqliteCommand("SELECT COUNT(*) FROM News", db);
-			return (long)cmd.ExecuteScalar();
-		}
-
-		// A test that launches into the tiles ends with "wait 1": the services' timer threads must be done
-		// with the database before the next test's phone closes it (or the test run crashes).
-		// They only are if the thread pool, shared with the in-process server, answers at once.
-		// (A harness matter for every test: it belongs in AppTest.)
-		[System.Runtime.CompilerServices.ModuleInitializer]
-		internal static void EnoughThreads() => System.Threading.ThreadPool.SetMinThreads(64, 64);
 
 		/// <summary>True when one analytics hit in the log has all the fields.</summary>
 		bool Hit(params string[] fields) => Run("log").Split('\n').Any(l => l.StartsWith("GA hit:") && fields.All(f => l.Contains(" " + f)));
@@ -34,7 +15,7 @@ namespace CydaTec.Tests
 		public void LaunchWithASavedSignInOpensTheTilesWithTheNewsCachedAndThePushTagsSet()
 		{
 			SignIn("tw.dealer", 0);
-			Assert.Equal(Server.Store.News.Count(n => n.Cc.Contains("TW")), NewsRows());
+			Assert.Equal(Server.Store.News.Count(n => n.Cc.Contains("TW")), Rows("SELECT GUID FROM News").Length);
 			Assert.Contains("activity: MainLogonActivity", Run("quit", "launch", "wait 1"));
 			string log = Run("log");
 			Assert.Contains("I/JPush: tags set: TW_NB,TW_PC,TW", log);
@@ -46,7 +27,7 @@ namespace CydaTec.Tests
 		public void ChinaSignInCachesItsNewsPagesAndTagsThePhoneCN()
 		{
 			SignIn("cn.dealer", 1);
-			Assert.Equal(Server.Store.News.Count(n => n.Cc.Contains("CN")), NewsRows());
+			Assert.Equal(Server.Store.News.Count(n => n.Cc.Contains("CN")), Rows("SELECT GUID FROM News").Length);
 			Assert.Contains("I/JPush: tags set: CN", Run("log"));
 		}
 

@@ -1,12 +1,9 @@
-using System.IO;
 using Xunit;
 
 namespace CydaTec.Tests
 {
 	public class SignUpTests : AppTest
 	{
-		string Prefs() => System.IO.File.ReadAllText(Path.Combine(StandIn.Phone.DataDir, "shared_prefs", "default.xml"));
-
 		[Fact]
 		public void SignUpAsACompanyStoresTheDealerAndReturnsToSignIn()
 		{

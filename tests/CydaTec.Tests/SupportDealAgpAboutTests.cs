@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -50,7 +49,7 @@ namespace CydaTec.Tests
 		{
 			SignIn("tw.dealer", 0);
 			string key = Server.Store.Sessions.Keys.Single();
-			string page = Run("tap layout_DistiQuery");
+			string page = Run("tap layout_Bonus");
 			Assert.Contains("dealRegistration.do?action=registerDeal&menuNo=4&ap=dr&form=RegisterDealForm&session_guid=" + key, page);
 			Assert.Contains("Welcome, Formosa Computer Trading (tw.dealer)", page);
 		}
@@ -60,9 +59,9 @@ namespace CydaTec.Tests
 		{
 			SignIn("tw.dealer", 0);
 			Server.Store.Sessions.Values.Single().Superseded = true;
-			Assert.Contains("dialog: \"Your session has expired. Please log in to the app again.\" [OK]", Run("tap layout_DistiQuery"));
+			Assert.Contains("dialog: \"Your session has expired. Please log in to the app again.\" [OK]", Run("tap layout_Bonus"));
 			Run("dialog OK", "back", "network off");
-			string screen = Run("tap layout_DistiQuery");
+			string screen = Run("tap layout_Bonus");
 			Assert.Contains("toast: No network connection.", screen);
 			Assert.Contains("url=(none)", screen);
 		}
@@ -110,7 +109,5 @@ namespace CydaTec.Tests
 			Assert.DoesNotContain("UserSessionKey", Prefs());
 			Assert.Contains("activity: MainActivity", Run("launch"));
 		}
-
-		static string Prefs() => string.Concat(Directory.GetFiles(Path.Combine(StandIn.Phone.DataDir, "shared_prefs")).Select(System.IO.File.ReadAllText));
 	}
 }
