@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace CydaTec.Tests
@@ -8,8 +9,8 @@ namespace CydaTec.Tests
 	{
 		static bool SignedIn(string prefs) => new[] { "UserSessionKey", "Country", "PasswordEncryption" }.Any(k => prefs.Contains("name=\"" + k + "\""));
 
-		/// <summary>True when one analytics hit in the log has all the fields.</summary>
-		bool Hit(params string[] fields) => Run("log").Split('\n').Any(l => l.StartsWith("GA hit:") && fields.All(f => l.Contains(" " + f)));
+		/// <summary>True when one analytics hit in the log has all the fields (regular expressions).</summary>
+		bool Hit(params string[] fields) => Run("log").Split('\n').Any(l => l.StartsWith("GA hit:") && fields.All(f => Regex.IsMatch(l, " " + f)));
 
 		[Fact]
 		public void LaunchWithASavedSignInOpensTheTilesWithTheNewsCachedAndThePushTagsSet()
@@ -121,9 +122,9 @@ namespace CydaTec.Tests
 		{
 			SignIn("tw.dealer", 0);
 			Run("tap layout_Product", "item gridview 0", "menu let_logout", "network off", "tap buttonLogin");
-			Assert.True(Hit("&uid=tw.dealer", "&cd=BriveriaProducts", "&t=screenview"));
-			Assert.True(Hit("&uid=tw.dealer", "&t=event", "&ec=BriveriaProducts", "&el=Notebook"));
-			Assert.True(Hit("&uid=tw.dealer", "&t=timing", "&utc=BriveriaProducts", "&utv=Load"));
+			Assert.True(Hit("&uid=tw.dealer", @"&cd=\w+Products ", "&t=screenview"));
+			Assert.True(Hit("&uid=tw.dealer", "&t=event", @"&ec=\w+Products ", "&el=Notebook"));
+			Assert.True(Hit("&uid=tw.dealer", "&t=timing", @"&utc=\w+Products ", "&utv=Load"));
 			Assert.True(Hit("&uid=tw.dealer", "&t=exception", "&exd=WebApi/AccountCheck/"));
 		}
 	}

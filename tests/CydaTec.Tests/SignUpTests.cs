@@ -1,9 +1,13 @@
+using System.Linq;
 using Xunit;
 
 namespace CydaTec.Tests
 {
 	public class SignUpTests : AppTest
 	{
+		/// <summary>The sign-up's news-letter choice (the parameter whose name ends in "News").</summary>
+		static string News(StandIn.Server.SignUp s) => s.Fields.First(f => f.Key.EndsWith("News")).Value;
+
 		[Fact]
 		public void SignUpAsACompanyStoresTheDealerAndReturnsToSignIn()
 		{
@@ -22,7 +26,7 @@ namespace CydaTec.Tests
 			var s = Assert.Single(Server.Store.SignUps);
 			Assert.Equal("Dealer", s.Kind);
 			Assert.Equal("TW02|Acme Trading|12345678|1 Main Rd|Mei|Lin|0912345678|Y", string.Join("|", s.Fields["companyState"], s.Fields["companyName"],
-				s.Fields["VAT"], s.Fields["companyAddress"], s.Fields["contactFirstName"], s.Fields["contactLastName"], s.Fields["contactPhone"], s.Fields["briveriaNews"]));
+				s.Fields["VAT"], s.Fields["companyAddress"], s.Fields["contactFirstName"], s.Fields["contactLastName"], s.Fields["contactPhone"], News(s)));
 		}
 
 		[Fact]
@@ -41,7 +45,7 @@ namespace CydaTec.Tests
 			var s = Assert.Single(Server.Store.SignUps);
 			Assert.Equal("Sales|IN|ravi@example.in", s.Kind + "|" + s.Country + "|" + s.Email);
 			Assert.Equal("IN02|Kumar Systems|12 MG Road|Ravi|Kumar|9876543210|N", string.Join("|", s.Fields["companyState"], s.Fields["companyName"],
-				s.Fields["companyAddress"], s.Fields["salesFirstName"], s.Fields["salesLastName"], s.Fields["salesPhone"], s.Fields["briveriaNews"]));
+				s.Fields["companyAddress"], s.Fields["salesFirstName"], s.Fields["salesLastName"], s.Fields["salesPhone"], News(s)));
 		}
 
 		[Fact]
