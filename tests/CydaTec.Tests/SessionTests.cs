@@ -95,6 +95,8 @@ namespace CydaTec.Tests
 		[InlineData("search menu_search NB;menu let_logout")]
 		[InlineData("item gridview 0;wait 1.2;item GridView 0;menu action_logout")]
 		[InlineData("item gridview 0;menu let_about;menu menu_switchAccount")]
+		[InlineData("back;tap layout_News;item lstItems 0;menu action_logout")]
+		[InlineData("back;tap layout_AGP;wait 2.2;item OpenCourseList 0;menu Action_Change_User")]
 		public void SignOutShowsTheSignInScreenAndTheNextLaunchStaysThere(string commands)
 		{
 			SignIn("tw.dealer", 0);
@@ -108,6 +110,8 @@ namespace CydaTec.Tests
 		[InlineData("item gridview 0;menu let_exit")]
 		[InlineData("item gridview 0;wait 1.2;item GridView 0;menu action_exit")]
 		[InlineData("item gridview 0;menu let_about;menu menu_quit")]
+		[InlineData("back;tap layout_News;item lstItems 0;menu action_exit")]
+		[InlineData("back;tap layout_AGP;wait 2.2;item OpenCourseList 0;menu Action_Logout")]
 		public void ExitEndsTheAppSignedOutAndLaunchStartsAtTheSignInScreen(string commands)
 		{
 			SignIn("tw.dealer", 0);
