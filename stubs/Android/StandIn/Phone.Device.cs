@@ -32,7 +32,7 @@ namespace StandIn
             Imei = "356938035643809";
             InstalledPackages.Clear();
             PushTags.Clear();
-            DataReset.Run();
+            Android.Preferences.SharedPreferencesFile.Forget(); // the databases closed with the process (Am.End)
             JPush.PushService.Reset();
         }
 

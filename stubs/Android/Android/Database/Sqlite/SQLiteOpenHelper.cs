@@ -62,7 +62,7 @@ namespace Android.Database.Sqlite
 
         public abstract void OnUpgrade(SQLiteDatabase db, int oldVersion, int newVersion);
 
-        /// <summary>Closes every open database (for StandIn.DataReset).</summary>
+        /// <summary>Closes every open database (when the app's process ends).</summary>
         internal static void CloseAll()
         {
             lock (open)
