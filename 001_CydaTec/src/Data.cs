@@ -21,7 +21,7 @@ namespace CydaTec
 		private static string userName = String.Empty;
 		public static int mode = 1;
 		public static string GAID = getGAID();
-		private static string url = String.Empty;
+		[ThreadStatic] private static string url = String.Empty;
 
 		public Data ()
 		{

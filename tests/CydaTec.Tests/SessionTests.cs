@@ -79,7 +79,7 @@ namespace CydaTec.Tests
 		{
 			SignIn("tw.dealer", 0);
 			// Signed out on a product page, back to the product lines: a new product list offers Sign in.
-			Run("tap layout_Product", "item gridview 0", "wait 1.2", "item GridView 0", "menu action_logout", "back", "back", "item gridview 0");
+			Run("tap layout_Bonus", "back", "tap layout_Product", "item gridview 0", "wait 1.2", "item GridView 0", "menu action_logout", "back", "back", "item gridview 0");
 			string screen = Run("menu let_Login", "menu let_Login", "item spinnerCountry 3", "type fieldUserName au.dealer", "type fieldUserPw wrong", "tap buttonLogin", "wait 1.2");
 			Assert.Contains("login_state \"登入失敗: Wrong password\"", screen);
 			Assert.Single(Run("log").Split('\n'), l => l.StartsWith("vibrate"));
@@ -125,8 +125,9 @@ namespace CydaTec.Tests
 		public void AnalyticsHitsCarryTheUserName()
 		{
 			SignIn("tw.dealer", 0);
-			Run("tap layout_Product", "item gridview 0", "menu let_logout", "network off", "tap buttonLogin");
+			Run("tap layout_Bonus", "back", "tap layout_Product", "item gridview 0", "menu let_logout", "network off", "tap buttonLogin");
 			Assert.True(Hit("&uid=tw.dealer", @"&cd=\w+Products ", "&t=screenview"));
+			Assert.True(Hit("&uid=tw.dealer", "&cd=DealRegistration", "&t=screenview"));
 			Assert.True(Hit("&uid=tw.dealer", "&t=event", @"&ec=\w+Products ", "&el=Notebook"));
 			Assert.True(Hit("&uid=tw.dealer", "&t=timing", @"&utc=\w+Products ", "&utv=Load"));
 			Assert.True(Hit("&uid=tw.dealer", "&t=exception", "&exd=WebApi/AccountCheck/"));

@@ -54,6 +54,7 @@ namespace CydaTec.Fragments
             m_ContentView = inflater.Inflate(Resource.Layout.fragment_dealregistration, null);
 
             var prefs = PreferenceManager.GetDefaultSharedPreferences(Activity);
+            userName = prefs.GetString("UserName", null);
 
             return base.OnCreateView(inflater, container, savedInstanceState);
 

@@ -1,5 +1,5 @@
 // Stand-in for android.preference.PreferenceManager (Mono.Android) and the SharedPreferences it gives:
-// one map a file, kept as Android's XML under StandIn.Phone.DataDir/shared_prefs, written on Apply,
+// one map a file, kept as Android's XML under StandIn.Phone.DataDir/shared_prefs, written whole beside it and moved over it on Apply,
 // shared by every caller in the process (UI thread and services' timer threads alike).
 using System.Collections.Generic;
 using System.IO;
@@ -79,7 +79,8 @@ namespace Android.Preferences
                     ? new XElement("int", new XAttribute("name", kv.Key), new XAttribute("value", i))
                     : new XElement("string", new XAttribute("name", kv.Key), kv.Value)));
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
-                new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root).Save(path);
+                new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root).Save(path + ".new");
+                File.Move(path + ".new", path, true);
             }
         }
 
