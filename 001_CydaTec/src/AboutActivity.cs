@@ -104,11 +104,11 @@ namespace CydaTec
                     ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Exit");
                     
                     // Session key, country and stored password are removed before the process is
-                    // killed; Apply queues the write, so the kill can race it.
+                    // killed; Commit writes them at once, so the kill cannot race it.
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
-                    editor.Apply();
+                    editor.Commit();
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.menu_switchAccount:
@@ -121,7 +121,7 @@ namespace CydaTec
                     editor.Remove("PasswordEncryption");
                     editor.Apply();
                     Intent intent2 = new Intent(this, typeof(MainActivity));
-                    intent2.SetFlags(ActivityFlags.ClearTask);
+                    intent2.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                     this.StartActivity(intent2);
                     this.Finish();
                     return true;

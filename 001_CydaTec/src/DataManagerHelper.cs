@@ -119,6 +119,9 @@ namespace CydaTec
             catch (Exception e)
             {
                 string message = e.Message;
+                // Passed on, so the upgrade is rolled back and the version kept: the next open
+                // tries it again.
+                throw;
             }
         }
     }

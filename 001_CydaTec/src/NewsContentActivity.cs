@@ -172,7 +172,7 @@ namespace CydaTec
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");
-				editor.Apply ();
+				editor.Commit ();
 				Android.OS.Process.KillProcess (Android.OS.Process.MyPid());
 				return true;
 
@@ -184,7 +184,7 @@ namespace CydaTec
 				editor.Remove ("PasswordEncryption");
 				editor.Apply ();
 				Intent mainIntent = new Intent (this, typeof(MainActivity));
-				mainIntent.SetFlags (ActivityFlags.ClearTask);
+				mainIntent.SetFlags (ActivityFlags.ClearTask | ActivityFlags.NewTask);
 				this.StartActivity (mainIntent);
 				this.Finish ();
 				return true;

@@ -52,15 +52,16 @@ namespace CydaTec
 
 				Task.Factory.StartNew (() => {
 					Thread.Sleep (1000);
+					// The spec is fetched on the worker thread and shown on the UI thread.
+					string cc = Java.Util.Locale.Default.Country;
+					string ProductHashedId = this.Intent.GetStringExtra ("ProductHashedId") ?? "Data not available";
+
+					string jsonStr = Data.getProductContentSpec(cc, ProductHashedId);
 					RunOnUiThread (() => {
 
 						string image = this.Intent.GetStringExtra ("Image") ?? "Data not available";
 
 						ProductContentSpecList = new List<ProductContentSpecItem> ();
-						string cc = Java.Util.Locale.Default.Country;
-						string ProductHashedId = this.Intent.GetStringExtra ("ProductHashedId") ?? "Data not available";
-
-						string jsonStr = Data.getProductContentSpec(cc, ProductHashedId);
 
 						try
 						{
@@ -110,7 +111,7 @@ namespace CydaTec
 				editor.Remove ("UserSessionKey"); 
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");
-				editor.Apply (); Android.OS.Process.KillProcess (Android.OS.Process.MyPid()); 
+				editor.Commit (); Android.OS.Process.KillProcess (Android.OS.Process.MyPid()); 
 				return true; 
 			case Resource.Id.action_logout:
 				ga.eventTracking (this, ActionBar.Title, userName, "Click", "Logout"); 
@@ -119,7 +120,7 @@ namespace CydaTec
 				editor.Remove ("PasswordEncryption");
 				editor.Apply (); 
 				Intent mainIntent = new Intent (this, typeof(MainActivity)); 
-				mainIntent.SetFlags (ActivityFlags.ClearTask); 
+				mainIntent.SetFlags (ActivityFlags.ClearTask | ActivityFlags.NewTask); 
 				this.StartActivity (mainIntent); 
 				Finish (); 
 				return true; 

@@ -56,18 +56,18 @@ namespace CydaTec
             // login depends on it being saved earlier.
             imei = prefs.GetString("IMEI", "");
             FindViewById<ProgressBar>(Resource.Id.progressBarLoading).Visibility = ViewStates.Visible;
-            // The delay runs on a worker thread, but the fetch and parse are marshalled back to
-            // the UI thread, so the network call itself runs on the UI thread.
+            // The delay and the fetch run on a worker thread; the parse and the grid are done
+            // back on the UI thread.
             Task.Factory.StartNew(delegate
             {
                 Thread.Sleep(1000);
+                string country = Java.Util.Locale.Default.Country;
+                string json_result;
+                // The product list uses the device locale's country code, not the country
+                // saved at login.
+                json_result = Data.getProductList(country, productLevel2Id);
                 RunOnUiThread(() =>
                 {
-                    string country = Java.Util.Locale.Default.Country;
-                    string json_result;
-                    // The product list uses the device locale's country code, not the country
-                    // saved at login.
-                    json_result = Data.getProductList(country, productLevel2Id);
                     try
                     {
                         // On bad JSON the list stays null and the grid is left empty with no
@@ -131,9 +131,9 @@ namespace CydaTec
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
-                    // Apply writes asynchronously; the process is killed right after, so the
-                    // removal may not reach disk first.
-                    editor.Apply();
+                    // Commit writes at once, so the removal is on disk before the process is
+                    // killed.
+                    editor.Commit();
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 // Logout clears the same three keys as Exit, then returns to MainActivity and
@@ -145,7 +145,7 @@ namespace CydaTec
                     editor.Remove("PasswordEncryption");
                     editor.Apply();
                     Intent login = new Intent(this, typeof(MainActivity));
-                    login.SetFlags(ActivityFlags.ClearTask);
+                    login.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                     this.StartActivity(login);
                     this.Finish();
                     return true;

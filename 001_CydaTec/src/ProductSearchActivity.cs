@@ -84,14 +84,14 @@ namespace CydaTec
                 FindViewById<ProgressBar>(Resource.Id.progressBarLoading).Visibility = ViewStates.Visible;
                 Task.Factory.StartNew(delegate
                 {
-                    // The search waits four seconds on a worker thread, then fetches on the UI
-                    // thread.
+                    // The search waits four seconds and fetches on a worker thread, then shows
+                    // the results on the UI thread.
                     Thread.Sleep(4000);
+                    loadProductSearchData(keyword);
                     RunOnUiThread(() =>
                     {
                         try
                         {
-                            loadProductSearchData(keyword);
                             if (ProductSearchList != null && ProductSearchList.Count > 0)
                             {
                                 // A search with no match returns one item with an empty hashed id,
@@ -190,7 +190,7 @@ namespace CydaTec
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
-                    editor.Apply();
+                    editor.Commit();
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.let_logout:
@@ -200,7 +200,7 @@ namespace CydaTec
                     editor.Remove("PasswordEncryption");
                     editor.Apply();
                     Intent login = new Intent(this, typeof(MainActivity));
-                    login.SetFlags(ActivityFlags.ClearTask);
+                    login.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                     this.StartActivity(login);
                     this.Finish();
                     return true;

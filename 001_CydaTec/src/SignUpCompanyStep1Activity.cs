@@ -160,7 +160,7 @@ namespace CydaTec
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");
                     prefsEditor.Remove("PasswordEncryption");
-                    prefsEditor.Apply();
+                    prefsEditor.Commit();
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.menuLogout:
@@ -173,7 +173,7 @@ namespace CydaTec
                     Intent intentLogout = new Intent(this, typeof(MainActivity));
                     // ClearTask drops the sign-up screens from the back stack so Back cannot
                     // return to them after logout.
-                    intentLogout.SetFlags(ActivityFlags.ClearTask);
+                    intentLogout.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                     StartActivity(intentLogout);
                     Finish();
                     return true;

@@ -82,16 +82,16 @@ namespace CydaTec
                             String SignUpTaxRegisteredNo = prefs.GetString("SignUpTaxRegisteredNo", null);
                             String SignUpStateID = prefs.GetString("SignUpStateID", null);
                             String SignUpAddress = prefs.GetString("SignUpAddress", null);
-                            // The work is queued onto the UI thread at once, so the network call
-                            // runs on the UI thread and blocks the screen until it returns.
+                            // The network call runs on a worker thread; its answer is shown on the
+                            // UI thread.
                             System.Threading.Tasks.Task.Factory.StartNew(() =>
                             {
+                                string ReturnMessage;
+                                ReturnMessage = Data.setDelear(SignUpCountryCode, SignUpTaxRegisteredNo, SignUpCompanyName, SignUpStateID, SignUpAddress, FirstName, LastName, Email, PhoneMobile, ReceiveFlag);
                                 RunOnUiThread(() =>
                                 {
-                                    string ReturnMessage;
                                     try
                                     {
-                                        ReturnMessage = Data.setDelear(SignUpCountryCode, SignUpTaxRegisteredNo, SignUpCompanyName, SignUpStateID, SignUpAddress, FirstName, LastName, Email, PhoneMobile, ReceiveFlag);
                                         // Only the exact string "Success" counts; any other reply
                                         // skips the dialog and just re-enables the button.
                                         if (ReturnMessage == "Success")
@@ -180,7 +180,7 @@ namespace CydaTec
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");
                     prefsEditor.Remove("PasswordEncryption");
-                    prefsEditor.Apply();
+                    prefsEditor.Commit();
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.menuLogout:
@@ -191,7 +191,7 @@ namespace CydaTec
                     prefsEditor.Remove("PasswordEncryption");
                     prefsEditor.Apply();
                     Intent intentLogout = new Intent(this, typeof(MainActivity));
-                    intentLogout.SetFlags(ActivityFlags.ClearTask);
+                    intentLogout.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                     StartActivity(intentLogout);
                     Finish();
                     return true;

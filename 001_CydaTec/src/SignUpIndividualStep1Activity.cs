@@ -127,8 +127,8 @@ namespace CydaTec
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");
                     prefsEditor.Remove("PasswordEncryption");
-                    prefsEditor.Apply();
-                    // The preference changes are applied before the process is killed, so the
+                    prefsEditor.Commit();
+                    // The preference changes are written before the process is killed, so the
                     // logged-out state outlasts the exit.
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
@@ -142,7 +142,7 @@ namespace CydaTec
                     Intent intentLogout = new Intent(this, typeof(MainActivity));
                     // ClearTask empties the back stack so the sign-up screens cannot be reached
                     // with Back after logout.
-                    intentLogout.SetFlags(ActivityFlags.ClearTask);
+                    intentLogout.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                     StartActivity(intentLogout);
                     Finish();
                     return true;

@@ -78,31 +78,40 @@ namespace CydaTec
 
 			try {
 				if (Data.checkNetwork (this)) {
-					string stateArray = Data.getState (SignUpCountryCode);
+					// The states are fetched on a worker thread and listed on the UI thread.
+					Task.Factory.StartNew (() => {
+						string stateArray = Data.getState (SignUpCountryCode);
+						RunOnUiThread (() => {
+							try {
+								// A response that deserializes to null leaves the state spinner without an
+								// adapter, and the screen stays usable with no state choice.
+								StateItem states = JsonConvert.DeserializeObject<StateItem> (stateArray);
 
-					// A response that deserializes to null leaves the state spinner without an
-					// adapter, and the screen stays usable with no state choice.
-					StateItem states = JsonConvert.DeserializeObject<StateItem> (stateArray);
+								if (states != null) {
+									List<string> items = new List<string> ();
 
-					if (states != null) {
-						List<string> items = new List<string> ();
+									foreach (State state in states.state) {
+										items.Add (Data.FirstCharToUpper (state.state));
+									}
 
-						foreach (State state in states.state) {
-							items.Add (Data.FirstCharToUpper (state.state));
-						}
+									var dataAdapter = new ArrayAdapter<string> (this, Android.Resource.Layout.SimpleSpinnerItem, items);
+									dataAdapter.SetDropDownViewResource (Android.Resource.Layout.SimpleSpinnerDropDownItem);
+									var spinner = FindViewById<Spinner> (Resource.Id.spinnerSignUpState);
+									spinner.Adapter = dataAdapter;
 
-						var dataAdapter = new ArrayAdapter<string> (this, Android.Resource.Layout.SimpleSpinnerItem, items);
-						dataAdapter.SetDropDownViewResource (Android.Resource.Layout.SimpleSpinnerDropDownItem);
-						var spinner = FindViewById<Spinner> (Resource.Id.spinnerSignUpState);
-						spinner.Adapter = dataAdapter;
-
-						spinner.ItemSelected += (s, e) => {
-							// Spinner positions match the order of states.state because the
-							// display list was built by walking that array in order; reordering or
-							// filtering items breaks this mapping.
-							SignUpStateID = states.state [e.Position].ID;
-						};
-					}
+									spinner.ItemSelected += (s, e) => {
+										// Spinner positions match the order of states.state because the
+										// display list was built by walking that array in order; reordering or
+										// filtering items breaks this mapping.
+										SignUpStateID = states.state [e.Position].ID;
+									};
+								}
+							} catch (Exception e) {
+								ga.exceptionTracking (this, "SignUp/IndividualStep2", "", "[Code] " + e.Message, true);
+								Toast.MakeText (this, Resources.GetString (Resource.String.TC_ERROR_NETWORK_UNAVAILABLE_OFFLINE), ToastLength.Long).Show ();
+							}
+						});
+					});
 				} else {
 					Toast.MakeText (this, Resources.GetString (Resource.String.TC_ERROR_NETWORK_UNAVAILABLE_OFFLINE), ToastLength.Long).Show ();
 				}
@@ -139,15 +148,15 @@ namespace CydaTec
 						string PhoneMobile = prefs.GetString ("PhoneMobile", null);
 						string ReceiveFlag = FindViewById<CheckBox> (Resource.Id.checkBoxSignUpStep2Receive).Checked ? "Y" : "N";
 
-						// The background task immediately posts its work back to the UI thread, so
-						// Data.setSales runs on the UI thread and blocks it until it returns.
+						// Data.setSales runs on the background task; its answer is shown on the UI
+						// thread.
 						Task.Factory.StartNew (() => {
 
+							string returnResult = null;
+							returnResult = Data.setSales (SignUpCountryCode, SignUpCompanyName, SignUpStateID, SignUpAddress, FirstName, LastName, Email, PhoneMobile, ReceiveFlag);
 							RunOnUiThread (() => {
 
 								try {
-									string returnResult = null;
-									returnResult = Data.setSales (SignUpCountryCode, SignUpCompanyName, SignUpStateID, SignUpAddress, FirstName, LastName, Email, PhoneMobile, ReceiveFlag);
 
 									// Only the exact string "Success" counts as success; any other
 									// reply, including null, shows the offline message.
@@ -247,9 +256,9 @@ namespace CydaTec
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");
-				editor.Apply ();
-                // Apply writes to disk asynchronously, so killing the process right after it may
-                // lose the removals.
+				editor.Commit ();
+                // Commit writes to disk at once, so killing the process right after it keeps the
+                // removals.
                 Process.KillProcess(Process.MyPid());
 				return true;
 
@@ -261,7 +270,7 @@ namespace CydaTec
 				editor.Apply ();
 
                 Intent intent = new Intent(this, typeof(MainActivity));
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                 StartActivity(intent);
 
                 Finish ();

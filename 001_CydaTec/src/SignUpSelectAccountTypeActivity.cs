@@ -123,7 +123,7 @@ namespace CydaTec
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");
-				editor.Apply ();
+				editor.Commit ();
                 Process.KillProcess(Process.MyPid());
 				return true;
 
@@ -135,7 +135,7 @@ namespace CydaTec
 				editor.Apply ();
 
                 Intent intent = new Intent(this, typeof(MainActivity));
-                intent.SetFlags(ActivityFlags.ClearTask);
+                intent.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
                 StartActivity(intent);
 
                 Finish ();

@@ -67,8 +67,8 @@ namespace CydaTec
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
-                    editor.Apply();
-                    // Apply writes asynchronously, so killing the process right after may lose the
+                    editor.Commit();
+                    // Commit writes at once, so killing the process right after keeps the
                     // removals.
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;

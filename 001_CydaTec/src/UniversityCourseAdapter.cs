@@ -76,8 +76,8 @@ namespace CydaTec
                 view.FindViewById<LinearLayout>(Resource.Id.Credits).Visibility = ViewStates.Gone;
             }
 
-            // Downloads the image synchronously inside GetView on every bind, with no cache.
-            view.FindViewById<ImageView>(Resource.Id.image).SetImageBitmap(GetImageBitmapFromUrl(item.image));
+            // Loaded in the background, as the other lists load their images.
+            view.FindViewById<ImageView>(Resource.Id.image).SetUrlDrawable(item.image);
             return view;
         }
 

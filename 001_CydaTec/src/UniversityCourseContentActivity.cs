@@ -91,8 +91,7 @@ namespace CydaTec
             {
                 if (Country.ToLower().Equals("china"))
                 {
-                    // strData stays empty with no network, and the resulting null course makes the
-                    // field reads below throw.
+                    // strData stays empty with no network, which gives a null course.
                     datas = JsonConvert.DeserializeObject<UniversityCourseItem>(strData);
                     Material = datas.attached == null ? null : Array.ConvertAll(datas.attached.file, f => f.url);
                 }
@@ -149,12 +148,16 @@ namespace CydaTec
                 e.Message.ToString();
             }
 
+            // No course came (no network, or the course is gone): there is nothing to show.
+            if (datas == null || datas.viedo == null)
+            {
+                Finish();
+                return;
+            }
 
             ImageView image = this.FindViewById<ImageView>(Resource.Id.image);
             image.SetUrlDrawable(datas.image);
 
-            // Title, dates and counts below assume a course was loaded; an empty one throws on the
-            // null fields.
             TextView Title = this.FindViewById<TextView>(Resource.Id.Title);
             Title.Text = datas.title;
             strCourseTitle = datas.title;
@@ -340,7 +343,7 @@ namespace CydaTec
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
-                    editor.Apply();
+                    editor.Commit();
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.Action_Change_User:

@@ -2,6 +2,7 @@
 // test) as the HTTP proxy, and a new phone with an empty data folder, driven by the device's commands.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -23,6 +24,7 @@ namespace CydaTec.Tests
 		{
 			server.Store = Store.Load();
 			server.StoreVersion = null;
+			server.Log = null;
 			Phone = new Device.Phone(new Device.Options { Data = data, Reset = true });
 		}
 
@@ -46,6 +48,17 @@ namespace CydaTec.Tests
 			string screen = null;
 			foreach (string command in commands) screen = Phone.Run(command);
 			return screen;
+		}
+
+		/// <summary>Makes the server take ms longer over each request whose line contains part (a slow network).</summary>
+		protected static void Slow(string part, int ms) => server.Log = line => { if (line.Contains(part)) Thread.Sleep(ms); };
+
+		/// <summary>Runs each command on the phone; gives the milliseconds they took.</summary>
+		protected long Millis(params string[] commands)
+		{
+			var watch = Stopwatch.StartNew();
+			Run(commands);
+			return watch.ElapsedMilliseconds;
 		}
 
 		/// <summary>Launches the app and signs in on the sign-in screen (country: its row in country_name).</summary>

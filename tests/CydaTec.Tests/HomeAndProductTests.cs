@@ -30,6 +30,15 @@ namespace CydaTec.Tests
 		}
 
 		[Fact]
+		public void AnAccountWithoutAnAgpFlagGetsItsTilesWithoutAgp()
+		{
+			Server.Store.Accounts.Find(a => a.Id == "tw.dealer").Agp = null;
+			string screen = SignIn("tw.dealer", 0);
+			Assert.Contains("txt_News \"Distributor check\"", screen);
+			Assert.DoesNotContain("\"AGP\"", screen);
+		}
+
+		[Fact]
 		public void ProductTileWithoutNetworkReloadsTheTiles()
 		{
 			SignIn("au.dealer", 3);
@@ -45,10 +54,14 @@ namespace CydaTec.Tests
 			SignIn("tw.dealer", 0);
 			string screen = Run("tap layout_Product");
 			Assert.Contains("productName \"Notebook\"", screen);
-			screen = Run("item gridview 1", "wait 1.2");
+			// The list and the spec are fetched beside the UI thread: the screen answers while a slow one comes.
+			Slow("/Product", 2000);
+			Assert.InRange(Millis("item gridview 1", "wait 1.2"), 0, 2200);
+			screen = Run("wait 2");
 			Assert.Contains("subtitle: Desktop PC", screen);
 			Assert.Contains("textViewProductName \"Mini PC M1\"", screen);
-			screen = Run("item GridView 0", "wait 1.2");
+			Assert.InRange(Millis("item GridView 0", "wait 1.2"), 0, 2200);
+			screen = Run("wait 2");
 			Assert.Contains("title: Products | subtitle: Tower PC T5", screen);
 			Assert.Contains("[0] ImageView specThumb src=http://api.example/img/product/tw-t5_300.png", screen);
 			Assert.Contains("specName \"Storage\" | TextView specContent \"1 TB SSD\"", screen);
@@ -70,7 +83,11 @@ namespace CydaTec.Tests
 		public void SearchListsMatchesThatOpenTheirSpec()
 		{
 			SignIn("tw.dealer", 0);
-			string screen = Run("tap layout_Product", "search menu_search nb", "wait 4.5");
+			// The search is fetched beside the UI thread: the screen answers while a slow one comes.
+			Slow("/ProductSearch/", 2500);
+			Assert.InRange(Millis("tap layout_Product", "search menu_search nb", "wait 4.5"), 0, 5700);
+			string screen = Run("wait 2.5");
+			Server.Log = null;
 			Assert.Contains("ProductSearchItem \"NB 14 Lite\"", screen);
 			Assert.Contains("ProductSearchItem \"NB 15 Pro\"", screen);
 			screen = Run("item listView 1", "wait 1.2");

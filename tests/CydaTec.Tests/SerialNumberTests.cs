@@ -99,7 +99,10 @@ namespace CydaTec.Tests
 			Save("NB1200000001/4396", "NB1200000011/5024", "NB1299999999/1111", "NB1200000002/1111");
 			Run("item titles 1");
 			Assert.Contains("toast: No network connection.", Run("network off", "tap buttonSubmitSnUpload"));
-			string screen = Run("network on", "tap buttonSubmitSnUpload", "wait 1.5");
+			// The rows are sent beside the UI thread: the screen answers while a slow upload runs.
+			Slow("/SnCheck/", 800);
+			Assert.InRange(Millis("network on", "tap buttonSubmitSnUpload", "wait 1.5"), 0, 2500);
+			string screen = Run("wait 3");
 			Assert.Contains("dialog: \"A proof for this serial number was already submitted.\" [OK]", screen);
 			var rows = Regex.Matches(screen, "Title \"(\\w+)\".*Status \"([^\"]*)\"").Select(m => m.Groups[1].Value + ": " + m.Groups[2].Value);
 			Assert.Equal(new[] { "NB1200000002: The serial number is wrong.", "NB1299999999: Serial number not found.",
@@ -151,6 +154,11 @@ namespace CydaTec.Tests
 			Assert.Contains("tvResult \"Serial number: PC1200000050\\nProduct: PC\\nDistributor: Southern Cross Distribution",
 				Run("tap btnDistiCheck", "wait 2.3"));
 			Assert.Contains("Distributor: Formosa Distribution\\nSold in: Taiwan\\nRegistered by au.dealer", Run("type etDistiCheck NB1200000010\\n", "wait 2.3"));
+			// A slow query runs beside the UI thread: the screen answers meanwhile, from the button and the keyboard alike.
+			Slow("/SnQuery/", 1500);
+			Assert.InRange(Millis("tap btnDistiCheck", "wait 2.2"), 0, 3000);
+			Assert.InRange(Millis("type etDistiCheck PC1200000050\\n", "wait 2.2"), 0, 3000);
+			Assert.Contains("tvResult \"Serial number: PC1200000050", Run("wait 2"));
 		}
 
 		[Fact]

@@ -78,8 +78,8 @@ namespace CydaTec.Tests
 		public void ProductListSignInChecksOncePerTapAndSignsInAnotherUserForTheNextLaunch()
 		{
 			SignIn("tw.dealer", 0);
-			// Signed out on a product page, back to the product lines: a new product list offers Sign in.
-			Run("tap layout_Bonus", "back", "tap layout_Product", "item gridview 0", "wait 1.2", "item GridView 0", "menu action_logout", "back", "back", "item gridview 0");
+			// Signed out on a course page (Change user keeps the screens behind it), back to the product lines: a new product list offers Sign in.
+			Run("tap layout_AGP", "wait 2.2", "item OpenCourseList 0", "menu Action_Change_User", "back", "back", "tap layout_Product", "item gridview 0");
 			string screen = Run("menu let_Login", "menu let_Login", "item spinnerCountry 3", "type fieldUserName au.dealer", "type fieldUserPw wrong", "tap buttonLogin", "wait 1.2");
 			Assert.Contains("login_state \"登入失敗: Wrong password\"", screen);
 			Assert.Single(Run("log").Split('\n'), l => l.StartsWith("vibrate"));
@@ -91,23 +91,25 @@ namespace CydaTec.Tests
 		}
 
 		[Theory]
-		[InlineData("item gridview 0;menu let_logout")]
-		[InlineData("search menu_search NB;menu let_logout")]
-		[InlineData("item gridview 0;wait 1.2;item GridView 0;menu action_logout")]
-		[InlineData("item gridview 0;menu let_about;menu menu_switchAccount")]
-		[InlineData("back;tap layout_News;item lstItems 0;menu action_logout")]
-		[InlineData("back;tap layout_AGP;wait 2.2;item OpenCourseList 0;menu Action_Change_User")]
-		public void SignOutShowsTheSignInScreenAndTheNextLaunchStaysThere(string commands)
+		[InlineData("item gridview 0;menu let_logout", true)]
+		[InlineData("search menu_search NB;menu let_logout", true)]
+		[InlineData("item gridview 0;wait 1.2;item GridView 0;menu action_logout", true)]
+		[InlineData("item gridview 0;menu let_about;menu menu_switchAccount", true)]
+		[InlineData("back;tap layout_News;item lstItems 0;menu action_logout", true)]
+		[InlineData("back;tap layout_AGP;wait 2.2;item OpenCourseList 0;menu Action_Change_User", false)]
+		public void SignOutShowsTheSignInScreenAndTheNextLaunchStaysThere(string commands, bool clearsTheScreensBehind)
 		{
 			SignIn("tw.dealer", 0);
 			Run("tap layout_Product");
 			Assert.Contains("activity: MainActivity", Run(commands.Split(';')));
 			Assert.False(SignedIn(Prefs()));
+			if (clearsTheScreensBehind) Assert.Contains("no activity on screen", Run("back"));
 			Assert.Contains("activity: MainActivity", Run("quit", "launch"));
 		}
 
 		[Theory]
 		[InlineData("item gridview 0;menu let_exit")]
+		[InlineData("search menu_search NB;menu let_exit")]
 		[InlineData("item gridview 0;wait 1.2;item GridView 0;menu action_exit")]
 		[InlineData("item gridview 0;menu let_about;menu menu_quit")]
 		[InlineData("back;tap layout_News;item lstItems 0;menu action_exit")]

@@ -19,7 +19,10 @@ namespace CydaTec.Tests
 			Run("type Address 1 Main Rd", "tap buttonNext", "type FirstName Mei", "type LastName Lin", "type PhoneMobile 0912345678", "tap ReceiveFlag");
 			Assert.Contains("ErrorMessage \"Please fill in every field.\"", Run("tap buttonDone"));
 			Assert.Contains("ErrorMessage \"Please enter a valid e-mail address.\"", Run("type Email mei.lin", "tap buttonDone"));
-			Assert.Contains("[Leave]", Run("type Email mei@acme.example", "tap buttonDone", "wait 1"));
+			// The sign-up is sent beside the UI thread: the screen answers while a slow one goes.
+			Slow("/Dealer/", 1500);
+			Assert.InRange(Millis("type Email mei@acme.example", "tap buttonDone", "wait 0.5"), 0, 1300);
+			Assert.Contains("[Leave]", Run("wait 1.5"));
 			Assert.Contains("activity: MainActivity", Run("dialog Leave"));
 			Assert.DoesNotContain("SignUp", Prefs());
 			Assert.Contains("no activity on screen", Run("back"));
@@ -36,9 +39,14 @@ namespace CydaTec.Tests
 			Assert.Contains("activity: SignUpIndividualStep1Activity", Run("tap buttonSignUpSelectCountryOk"));
 			Assert.Contains("ErrorMessage \"Please fill in every field.\"", Run("type FirstName Ravi", "type LastName Kumar", "type PhoneMobile 9876543210", "tap buttonNext"));
 			Assert.Contains("ErrorMessage \"Please enter a valid e-mail address.\"", Run("type Email ravi", "tap buttonNext"));
-			Run("type Email ravi@example.in", "tap buttonNext", "item spinnerSignUpState 1");
+			// The states and the sign-up are fetched and sent beside the UI thread: the screen answers while slow ones go.
+			Slow("/StateList/", 1500);
+			Assert.InRange(Millis("type Email ravi@example.in", "tap buttonNext", "wait 0.5"), 0, 1300);
+			Run("wait 1.5", "item spinnerSignUpState 1");
 			Assert.Contains("textViewFieldsRequired \"Please fill in the required fields.\"", Run("type editTextSignUpCompanyName Kumar Systems", "tap buttonSignUpStep2Done"));
-			Assert.Contains("Your account has been created", Run("type editTextSignUpAddress 12 MG Road", "tap buttonSignUpStep2Done", "wait 1"));
+			Slow("/Sales/", 1500);
+			Assert.InRange(Millis("type editTextSignUpAddress 12 MG Road", "tap buttonSignUpStep2Done", "wait 0.5"), 0, 1300);
+			Assert.Contains("Your account has been created", Run("wait 1.5"));
 			Assert.Contains("activity: MainActivity", Run("dialog OK"));
 			Assert.DoesNotContain("Ravi", Prefs());
 			Assert.Contains("no activity on screen", Run("back"));

@@ -44,7 +44,7 @@ namespace CydaTec.Tests
 			Assert.Matches("\\[0\\][^\\n]*\"NB 15 Pro deep dive\" \\| TextView effectiveDate \"2024/04/05\" \\| TextView level \"Advanced\"[^\\n]*point \"5\"\\n"
 				+ " *\\[1\\][^\\n]*\"Selling desktop PCs\"[^\\n]*credits \"1\"\\n *\\[2\\][^\\n]*\"Notebook basics for partners\"[^\\n]*point \"10\"[^\\n]*credits \"2\"", all);
 			Assert.DoesNotContain("Points", Regex.Match(all, "\\[1\\].*").Value);
-			Assert.Contains("[0] ImageView image src=bitmap 1x1 |", all);
+			Assert.Matches(@"\[0\] ImageView image src=http://api.example/img/course/\d+\.png \[1x1\] \|", all);
 			string notebook = Run("item indicator 1");
 			Assert.Contains("(2 rows)", notebook);
 			Assert.DoesNotContain("Selling desktop PCs", notebook);
@@ -118,6 +118,11 @@ namespace CydaTec.Tests
 				Assert.Equal(2, Regex.Matches(course, "Download material").Count);
 				Run("tap test_content", "back");
 				Assert.Contains("VIEW https://university.example/test.aspx?course=101&pkey=PKCN0001\n", Run("tap test_content") + "\n");
+
+				// A course gone from the server since the list was cached: its page closes.
+				Server.Store.Courses.RemoveAll(c => c.Id == 101);
+				Assert.Contains("activity: MainLogonActivity", Run("back", "back", "item OpenCourseList 1"));
+				Assert.DoesNotContain("FATAL", Run("log"));
 			}
 			finally { Server.Log = null; }
 		}

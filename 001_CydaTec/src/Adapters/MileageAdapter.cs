@@ -33,7 +33,7 @@ namespace CydaTec.Adapters
         public MileageAdapter(FragmentManager p0)
             : base(p0)
         {
-
+            fm = p0;
         }
 
         public override int Count
@@ -78,7 +78,7 @@ namespace CydaTec.Adapters
             if (this.fragments != null)
             {
                 FragmentTransaction ft = fm.BeginTransaction();
-                foreach (Fragment f in fragments)
+                foreach (Fragment f in this.fragments)
                 {
                     ft.Remove(f);
                 }

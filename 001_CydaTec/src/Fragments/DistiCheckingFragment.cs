@@ -82,10 +82,10 @@ namespace CydaTec.Fragments
                         Task.Factory.StartNew(() =>
                         {
                             Thread.Sleep(2000);
+                            s = Data.snQuery(sn, sessionKey);
                             Activity.RunOnUiThread(() =>
                             {
 
-                                s = Data.snQuery(sn, sessionKey);
                                 view.FindViewById<LinearLayout>(Resource.Id.layerResult).Visibility = ViewStates.Visible;
                                 if (s[0].Equals("0"))
                                 {
@@ -136,12 +136,13 @@ namespace CydaTec.Fragments
                         var inputManager = (InputMethodManager)Activity.GetSystemService(Context.InputMethodService);
                         inputManager.HideSoftInputFromWindow(Activity.CurrentFocus.WindowToken, HideSoftInputFlags.NotAlways);
 
+                        var sn = view.FindViewById<EditText>(Resource.Id.etDistiCheck).Text;
                         Task.Factory.StartNew(() =>
                         {
                             Thread.Sleep(2000);
+                            if (sn.Trim().Equals("") == false) s = Data.snQuery(sn, sessionKey);
                             Activity.RunOnUiThread(() =>
                             {
-                                var sn = view.FindViewById<EditText>(Resource.Id.etDistiCheck).Text;
                                 if (sn.Equals(null) == false && sn.Trim().Equals("") == false)
                                 {
                                     if (sn.Equals(barcodeSerialNo))
@@ -153,7 +154,6 @@ namespace CydaTec.Fragments
                                         ga.eventTracking(Activity, "DistQuery", userName, "Input", "SerialNo");
                                     }
 
-                                    s = Data.snQuery(sn, sessionKey);
                                     view.FindViewById<LinearLayout>(Resource.Id.layerResult).Visibility = ViewStates.Visible;
                                     if (s[0].Equals("0"))
                                     {

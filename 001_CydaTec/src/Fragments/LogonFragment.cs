@@ -63,13 +63,12 @@ namespace CydaTec.Fragments
             try
             {
                 prefs = PreferenceManager.GetDefaultSharedPreferences(base.Activity);
-                // Missing keys stay null for country code, country, user name and AGP. isAGP is
-                // later compared with Equals, so an absent IsAGP value throws a
-                // NullReferenceException while the list is being built.
+                // Missing keys stay null for country code, country and user name.
                 countryCode = prefs.GetString("CountryCode", null);
                 country = prefs.GetString("Country", null);
                 userName = prefs.GetString("UserName", null);
-                isAGP = prefs.GetString("IsAGP", null);
+                // Empty when absent, like the two below: getFunctionName calls Equals on it.
+                isAGP = prefs.GetString("IsAGP", "");
                 // These default to empty rather than null, because getFunctionName calls Equals on
                 // isECash. An empty value means reward points are not offered.
                 accountType = prefs.GetString("AccountType", "");

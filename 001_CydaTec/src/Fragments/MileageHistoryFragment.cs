@@ -63,15 +63,15 @@ namespace CydaTec.Fragments
 					
 						Task.Factory.StartNew (
 							() => {
-								// The one-second sleep runs on a background thread so the progress
-								// bar can appear before the upload, which then runs on the UI
-								// thread and blocks it for the whole loop.
+								// The one-second sleep and the upload run on a background
+								// thread, so the progress bar shows and the screen answers
+								// while the rows are sent.
 								System.Threading.Thread.Sleep(1000);
+								// uploadSn runs before the list is re-read so the rows it
+								// updated show their new status and error text.
+								uploadSn();
 								Activity.RunOnUiThread(delegate()
 								{
-									// uploadSn runs before the list is re-read so the rows it
-									// updated show their new status and error text.
-									uploadSn();
 									try
 									{
 										// This query collects rows not yet accepted, but its
@@ -300,22 +300,25 @@ namespace CydaTec.Fragments
 									editor1.Remove("UniversityLastUpdated");
 									editor1.Apply();
 
-									AlertDialog alertDialog1 = new AlertDialog.Builder(Activity).Create();
-									alertDialog1.SetMessage(Resources.GetString(Resource.String.DUPLICATE_LOGIN));
-									alertDialog1.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
+									Activity.RunOnUiThread(() =>
 									{
-										Intent i = new Intent(Activity, typeof(MainActivity));
-										// ClearTask alone replaces the existing stack only when
-										// paired with NewTask; as set, the back stack is not
-										// cleared by this flag.
-										i.SetFlags(ActivityFlags.ClearTask);
-										StartActivity(i);
-										Activity.Finish();
+										AlertDialog alertDialog1 = new AlertDialog.Builder(Activity).Create();
+										alertDialog1.SetMessage(Resources.GetString(Resource.String.DUPLICATE_LOGIN));
+										alertDialog1.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
+										{
+											Intent i = new Intent(Activity, typeof(MainActivity));
+											// ClearTask alone replaces the existing stack only when
+											// paired with NewTask; as set, the back stack is not
+											// cleared by this flag.
+											i.SetFlags(ActivityFlags.ClearTask);
+											StartActivity(i);
+											Activity.Finish();
+										});
+										// The dialog can only be closed by its button so the user must
+										// pass through the restart.
+										alertDialog1.SetCanceledOnTouchOutside(false);
+										alertDialog1.Show();
 									});
-									// The dialog can only be closed by its button so the user must
-									// pass through the restart.
-									alertDialog1.SetCanceledOnTouchOutside(false);
-									alertDialog1.Show();
 									break;
 								case "-10":
 									message = Resources.GetString (Resource.String.SN_NO_NOT_FOUND);
@@ -346,13 +349,16 @@ namespace CydaTec.Fragments
 									}
 									// Unlike the other error codes, "-13" also tells the user at
 									// once with a dialog whose button only closes it.
-									AlertDialog alertDialog = new AlertDialog.Builder(Activity).Create();
-									alertDialog.SetMessage(Resources.GetString(Resource.String.SN_ALREADY_SUBMITED_PROOF));
-									alertDialog.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
+									Activity.RunOnUiThread(() =>
 									{
+										AlertDialog alertDialog = new AlertDialog.Builder(Activity).Create();
+										alertDialog.SetMessage(Resources.GetString(Resource.String.SN_ALREADY_SUBMITED_PROOF));
+										alertDialog.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
+										{
+										});
+										alertDialog.SetCanceledOnTouchOutside(false);
+										alertDialog.Show();
 									});
-									alertDialog.SetCanceledOnTouchOutside(false);
-									alertDialog.Show();
 									break;
 								case "-14":
 									message = Resources.GetString (Resource.String.DUPLICATE_LOGIN);
@@ -362,17 +368,20 @@ namespace CydaTec.Fragments
 									editor.Remove("PasswordEncryption");
 									editor.Remove("UniversityLastUpdated");
 									editor.Apply();
-									AlertDialog alertDialog2 = new AlertDialog.Builder(Activity).Create();
-									alertDialog2.SetMessage(Resources.GetString(Resource.String.DUPLICATE_LOGIN));
-									alertDialog2.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
+									Activity.RunOnUiThread(() =>
 									{
-										Intent i = new Intent(Activity, typeof(MainActivity));
-										i.SetFlags(ActivityFlags.ClearTask);
-										StartActivity(i);
-										Activity.Finish();
+										AlertDialog alertDialog2 = new AlertDialog.Builder(Activity).Create();
+										alertDialog2.SetMessage(Resources.GetString(Resource.String.DUPLICATE_LOGIN));
+										alertDialog2.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
+										{
+											Intent i = new Intent(Activity, typeof(MainActivity));
+											i.SetFlags(ActivityFlags.ClearTask);
+											StartActivity(i);
+											Activity.Finish();
+										});
+										alertDialog2.SetCanceledOnTouchOutside(false);
+										alertDialog2.Show();
 									});
-									alertDialog2.SetCanceledOnTouchOutside(false);
-									alertDialog2.Show();
 									break;
 								case "-99":
 									message = Resources.GetString (Resource.String.UNKNOW_ERROR);
@@ -410,7 +419,7 @@ namespace CydaTec.Fragments
 					}
 					
 				} else {
-					Toast.MakeText (Activity, Resources.GetString (Resource.String.NO_NETWORK_CONNECTION), ToastLength.Long).Show();
+					Activity.RunOnUiThread(() => Toast.MakeText (Activity, Resources.GetString (Resource.String.NO_NETWORK_CONNECTION), ToastLength.Long).Show());
 				}
 				// Advancing happens outside the inner try, so a failed server call or update on
 				// one row does not stop the rest from being sent.

@@ -269,11 +269,11 @@ namespace CydaTec.Fragments
                             int y = 0;
                             if (x + width > image.Width)
                             {
-                                x = image.Width - width;
+                                x = Math.Max(0, image.Width - width);
                             }
                             if (y + height > image.Height)
                             {
-                                y = image.Height - height;
+                                y = Math.Max(0, image.Height - height);
                             }
                             view.FindViewById<ImageView>(Resource.Id.canvasImg).Visibility = ViewStates.Visible;
                             view.FindViewById<ImageView>(Resource.Id.canvasImg).SetImageBitmap(Bitmap.CreateBitmap(image, x, y, image.Width, image.Height));

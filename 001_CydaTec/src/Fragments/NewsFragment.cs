@@ -55,6 +55,9 @@ namespace CydaTec.Fragments
             ISharedPreferences _prefs = PreferenceManager.GetDefaultSharedPreferences(Activity);
             string session = _prefs.GetString("UserSessionKey", null);
             string country = _prefs.GetString("Country", null);
+            // The instance is retained, so a new view (after a rotation) starts the lists anew.
+            datas = new List<NewsItem>();
+            GuidList = new List<string>();
             if (Data.checkNetwork(Activity))
             {
                 try

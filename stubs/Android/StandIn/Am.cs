@@ -67,6 +67,7 @@ namespace StandIn
                 try { s.OnDestroy(); } catch (Exception) { }
             Services.Clear();
             Android.Database.Sqlite.SQLiteOpenHelper.CloseAll();
+            Android.Preferences.SharedPreferencesFile.Forget();
             Stack.Clear();
             Dialogs.Clear();
             app = null;

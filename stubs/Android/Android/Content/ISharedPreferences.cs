@@ -19,5 +19,7 @@ namespace Android.Content
         ISharedPreferencesEditor Remove(string key);
 
         void Apply();
+
+        bool Commit();
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for android.preference.PreferenceManager (Mono.Android) and the SharedPreferences it gives:
-// one map a file, kept as Android's XML under StandIn.Phone.DataDir/shared_prefs, written whole beside it and moved over it on Apply,
-// shared by every caller in the process (UI thread and services' timer threads alike).
+// one map a file, kept as Android's XML under StandIn.Phone.DataDir/shared_prefs, written whole beside it and moved over it,
+// shared by every caller in the process (UI thread and services' timer threads alike). Commit writes at once; Apply
+// changes the map at once and writes later (here: with the UI thread's next posted work), so an app process that ends
+// first (Process.KillProcess) loses the write, and the next process reads the file.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -23,6 +25,7 @@ namespace Android.Preferences
         private static readonly Dictionary<string, SharedPreferencesFile> open = new Dictionary<string, SharedPreferencesFile>();
         private readonly string path;
         private readonly Dictionary<string, object> map = new Dictionary<string, object>();
+        private readonly int gen = StandIn.Am.Generation;
 
         private SharedPreferencesFile(string path)
         {
@@ -66,7 +69,7 @@ namespace Android.Preferences
 
         public ISharedPreferencesEditor Edit() => new Editor(this);
 
-        private void Apply(Dictionary<string, object> changes)
+        private void Apply(Dictionary<string, object> changes, bool now)
         {
             lock (map)
             {
@@ -75,6 +78,14 @@ namespace Android.Preferences
                     if (c.Value == null) map.Remove(c.Key);
                     else map[c.Key] = c.Value;
                 }
+            }
+            if (now) Write(); else StandIn.UiLoop.Post(Write, 0, null, gen);
+        }
+
+        private void Write()
+        {
+            lock (map)
+            {
                 var root = new XElement("map", map.Select(kv => kv.Value is int i
                     ? new XElement("int", new XAttribute("name", kv.Key), new XAttribute("value", i))
                     : new XElement("string", new XAttribute("name", kv.Key), kv.Value)));
@@ -114,9 +125,19 @@ namespace Android.Preferences
             {
                 lock (changes)
                 {
-                    prefs.Apply(changes);
+                    prefs.Apply(changes, false);
                     changes.Clear();
                 }
+            }
+
+            public bool Commit()
+            {
+                lock (changes)
+                {
+                    prefs.Apply(changes, true);
+                    changes.Clear();
+                }
+                return true;
             }
         }
     }
