@@ -73,8 +73,9 @@ namespace CydaTec
 				ga.eventTracking(context, "Push", account, "Click", title);
 
 				// The extra is a JSON object whose keys map to JPushExtraItem, e.g.
-				// {"MsgType":"News","Guid":"…","OrgTitle":"…"}.
-				JPushExtraItem extraObject = JsonConvert.DeserializeObject<JPushExtraItem>(extra);
+				// {"MsgType":"News","Guid":"…","OrgTitle":"…"}. A notification without one, or
+				// without a type, opens no article.
+				JPushExtraItem extraObject = JsonConvert.DeserializeObject<JPushExtraItem>(extra ?? "") ?? new JPushExtraItem();
 
                 // A non-empty session key counts as signed in. Otherwise the notification opens
                 // MainActivity so the user can log in.
@@ -82,7 +83,7 @@ namespace CydaTec
                 {
                     // The type is upper-cased first, so "news" and "News" both match. Other types
                     // open nothing.
-                    if (extraObject.MsgType.ToUpper().Equals("NEWS"))
+                    if ((extraObject.MsgType ?? "").ToUpper().Equals("NEWS"))
                     {
                         Intent newsContent = new Intent(context, typeof(NewsContentActivity));
                         newsContent.PutExtra("Title", extraObject.OrgTitle);

@@ -133,6 +133,16 @@ namespace CydaTec
 
 		}
 
+		/// <summary>
+		/// The single instance is brought back by a later news notification: it shows that article.
+		/// </summary>
+		protected override void OnNewIntent(Intent intent)
+		{
+			base.OnNewIntent(intent);
+			Intent = intent;
+			Recreate();
+		}
+
 		public override bool  OnCreateOptionsMenu(Xamarin.ActionbarSherlockBinding.Views.IMenu menu)
 		{
 			ISharedPreferences pref = PreferenceManager.GetDefaultSharedPreferences (this);
@@ -160,7 +170,7 @@ namespace CydaTec
 				return true;
 			case Resource.Id.action_about:
 				
-				ga.eventTracking (this, this.ActionBar.Title, userName, "Click", "About");
+				ga.eventTracking (this, this.SupportActionBar.Title, userName, "Click", "About");
 				Intent aboutIntent = new Intent (this, typeof(AboutActivity));
 				aboutIntent.SetFlags (ActivityFlags.SingleTop);
 				this.StartActivity (aboutIntent);
@@ -168,7 +178,7 @@ namespace CydaTec
 
 			case Resource.Id.action_exit:
 
-				ga.eventTracking (this, this.ActionBar.Title, userName, "Click", "Exit");
+				ga.eventTracking (this, this.SupportActionBar.Title, userName, "Click", "Exit");
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");
@@ -178,7 +188,7 @@ namespace CydaTec
 
 			case Resource.Id.action_logout:
 
-				ga.eventTracking (this, this.ActionBar.Title, userName, "Click", "Logout");
+				ga.eventTracking (this, this.SupportActionBar.Title, userName, "Click", "Logout");
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");

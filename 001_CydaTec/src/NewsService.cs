@@ -44,6 +44,8 @@ namespace CydaTec
 
 		public void DoStuff()
 		{
+			// A new start replaces the timer of the one before.
+			if (_timer != null) _timer.Dispose();
 			_timer = new System.Threading.Timer ((o) =>
 				{
 
@@ -54,11 +56,10 @@ namespace CydaTec
 				NewsLastUpdated = pref.GetString ("NewsLastUpdated", "2001-01-01");
 
 
-				// Update NewsLastUpdated
+				// Update NewsLastUpdated (saved below once the refresh got through)
 				ISharedPreferencesEditor pref_editor = pref.Edit ();
 
 				pref_editor.PutString ("NewsLastUpdated", DateTime.Now.ToString ("yyyy-MM-dd"));
-				pref_editor.Apply (); 
 
 
 					try {
@@ -66,8 +67,9 @@ namespace CydaTec
 							string[] getNewsList = Data.newsList (UserSessionKey, versionCode);
 
 							List<string> NewsUpdatedGUID = new List<string> ();
+							bool refreshed = getNewsList != null && getNewsList[0].Equals ("0");
 
-							if (getNewsList != null && getNewsList[0].Equals ("0")) { 
+							if (refreshed) { 
 
 								getNewsList [2] = Data.decompress (getNewsList [2]);
 							
@@ -104,7 +106,15 @@ namespace CydaTec
 									DataDB.Update ("News", values, " guid = ? ", new string[] { GUID });
 
 								} 
+								else {
+									refreshed = false;
+								}
 
+							}
+
+							// A failed refresh leaves the date, so the next one fetches what it missed.
+							if (refreshed) {
+								pref_editor.Apply (); 
 							}
 
 

@@ -147,7 +147,7 @@ namespace CydaTec
                     Finish();
                     return true;
                 case Resource.Id.menuAbout:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "About");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "About");
                     Intent intentAbout = new Intent(this, typeof(AboutActivity));
                     // SingleTop reuses an About screen already on top instead of stacking a second
                     // one.
@@ -155,7 +155,7 @@ namespace CydaTec
                     StartActivity(intentAbout);
                     return true;
                 case Resource.Id.menuExit:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Exit");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Exit");
                     // Remove UserSessionKey
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");
@@ -164,7 +164,7 @@ namespace CydaTec
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.menuLogout:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Logout");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Logout");
                     // Remove UserSessionKey
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");

@@ -169,13 +169,13 @@ namespace CydaTec
                     Finish();
                     return true;
                 case Resource.Id.menuAbout:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "About");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "About");
                     Intent intentAbout = new Intent(this, typeof(AboutActivity));
                     intentAbout.SetFlags(ActivityFlags.SingleTop);
                     StartActivity(intentAbout);
                     return true;
                 case Resource.Id.menuExit:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Exit");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Exit");
                     // Remove UserSessionKey
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");
@@ -184,7 +184,7 @@ namespace CydaTec
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.menuLogout:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Logout");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Logout");
                     // Remove UserSessionKey
                     prefsEditor.Remove("UserSessionKey");
                     prefsEditor.Remove("Country");

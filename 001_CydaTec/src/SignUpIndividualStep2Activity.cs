@@ -243,14 +243,14 @@ namespace CydaTec
 				return true;
 
 			case Resource.Id.Info_About:
-				ga.eventTracking (this, ActionBar.Title, userName, "Click", "About");
+				ga.eventTracking (this, SupportActionBar.Title, userName, "Click", "About");
 				Intent aboutIntent = new Intent (this, typeof(AboutActivity));
 				aboutIntent.SetFlags (ActivityFlags.SingleTop);
 				StartActivity (aboutIntent);
 				return true;
 
 			case Resource.Id.Info_Exit:
-				ga.eventTracking (this, ActionBar.Title, userName, "Click", "Exit");
+				ga.eventTracking (this, SupportActionBar.Title, userName, "Click", "Exit");
 				// Exit and Logout remove the same session keys; Exit then kills the process
 				// without returning to the main screen.
 				editor.Remove ("UserSessionKey");
@@ -263,7 +263,7 @@ namespace CydaTec
 				return true;
 
 			case Resource.Id.Info_Logout:
-				ga.eventTracking (this, ActionBar.Title, userName, "Click", "Logout");
+				ga.eventTracking (this, SupportActionBar.Title, userName, "Click", "Logout");
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");

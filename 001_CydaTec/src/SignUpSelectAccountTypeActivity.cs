@@ -112,14 +112,14 @@ namespace CydaTec
 				return true;
 
 			case Resource.Id.Info_About:
-				ga.eventTracking (this, ActionBar.Title, userName, "Click", "About");
+				ga.eventTracking (this, SupportActionBar.Title, userName, "Click", "About");
 				Intent aboutIntent = new Intent (this, typeof(AboutActivity));
 				aboutIntent.SetFlags (ActivityFlags.SingleTop);
 				StartActivity (aboutIntent);
 				return true;
 
 			case Resource.Id.Info_Exit:
-				ga.eventTracking (this, ActionBar.Title, userName, "Click", "Exit");
+				ga.eventTracking (this, SupportActionBar.Title, userName, "Click", "Exit");
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");
@@ -128,7 +128,7 @@ namespace CydaTec
 				return true;
 
 			case Resource.Id.Info_Logout:
-				ga.eventTracking (this, ActionBar.Title, userName, "Click", "Logout");
+				ga.eventTracking (this, SupportActionBar.Title, userName, "Click", "Logout");
 				editor.Remove ("UserSessionKey");
 				editor.Remove ("Country");
 				editor.Remove ("PasswordEncryption");

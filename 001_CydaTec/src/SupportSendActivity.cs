@@ -55,7 +55,7 @@ namespace CydaTec
                     StartActivity(typeof(MainLogonActivity));
                     return true;
                 case Resource.Id.Action_About:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "About");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "About");
                     Intent aboutActivity = new Intent(this, typeof(AboutActivity));
                     aboutActivity.SetFlags(ActivityFlags.SingleTop);
                     this.StartActivity(aboutActivity);
@@ -63,7 +63,7 @@ namespace CydaTec
                 // Exit clears the saved session, country and password hash, then kills the
                 // process; UserName is kept, so the name stays filled in on the next launch.
                 case Resource.Id.Action_Logout:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Exit");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Exit");
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
@@ -75,7 +75,7 @@ namespace CydaTec
                 // Change user clears the same keys but stays in the app and returns to the login
                 // screen.
                 case Resource.Id.Action_Change_User:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Logout");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Logout");
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");

@@ -56,11 +56,12 @@ namespace CydaTec
             // effectivedate must parse with the device culture or Convert.ToDateTime throws.
             view.FindViewById<TextView>(Resource.Id.effectiveDate).Text = Convert.ToDateTime(item.effectivedate).ToString("yyyy/MM/dd");
             view.FindViewById<TextView>(Resource.Id.level).Text = item.level;
-            // A point value of "0" hides the whole Points row; an earlier value on a reused view
-            // is not restored.
+            // A point value of "0" hides the whole Points row; any other shows it again on a
+            // reused view.
             if (!item.point.Equals("0"))
             { 
                 view.FindViewById<TextView>(Resource.Id.point).Text = item.point;
+                view.FindViewById<LinearLayout>(Resource.Id.Points).Visibility = ViewStates.Visible;
             }
             else
             {
@@ -70,6 +71,7 @@ namespace CydaTec
             if (!item.credits.Equals("0"))
             {
                 view.FindViewById<TextView>(Resource.Id.credits).Text = item.credits;
+                view.FindViewById<LinearLayout>(Resource.Id.Credits).Visibility = ViewStates.Visible;
             }
             else
             {

@@ -262,8 +262,8 @@ namespace CydaTec
 				this.FindViewById<LinearLayout>(Resource.Id.layoutVideo).Visibility = ViewStates.Gone;
             }
 
-            // A null test URL still wires up the button; only an empty string leaves it unwired.
-            if (datas.test != "")
+            // A null or empty test URL leaves the button unwired.
+            if (!string.IsNullOrEmpty(datas.test))
             {
                 Button test = this.FindViewById<Button>(Resource.Id.test_content);  
                 test.Click += (param0, param1) =>
@@ -333,13 +333,13 @@ namespace CydaTec
                     Finish();
                     return true;
                 case Resource.Id.Action_About:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "About");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "About");
                     Intent aboutActivity = new Intent(this, typeof(AboutActivity));
                     aboutActivity.SetFlags(ActivityFlags.SingleTop);
                     this.StartActivity(aboutActivity);
                     return true;
                 case Resource.Id.Action_Logout:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Exit");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Exit");
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");
@@ -347,7 +347,7 @@ namespace CydaTec
                     Android.OS.Process.KillProcess(Android.OS.Process.MyPid());
                     return true;
                 case Resource.Id.Action_Change_User:
-                    ga.eventTracking(this, this.ActionBar.Title, userName, "Click", "Logout");
+                    ga.eventTracking(this, this.SupportActionBar.Title, userName, "Click", "Logout");
                     editor.Remove("UserSessionKey");
                     editor.Remove("Country");
                     editor.Remove("PasswordEncryption");

@@ -65,7 +65,8 @@ namespace CydaTec
 		public void DoStuff ()
 		{
 			// Runs on a thread-pool thread immediately (due time 0) and then every 3600000 ms,
-			// which is one hour.
+			// which is one hour. A new start replaces the timer of the one before.
+			if (_timer != null) _timer.Dispose ();
 			_timer = new Timer (o => {
 				DataManagerHelper dataBaseHelper = new DataManagerHelper (this);
 				db = dataBaseHelper.WritableDatabase;
@@ -100,10 +101,11 @@ namespace CydaTec
 					}
 				} catch (Exception ex) {
 					string err = ex.Message;
+					// A reply that is not a course list keeps the courses stored.
+					return;
 				}
 
-				// The table is cleared even when nothing was parsed, so an empty or failed
-				// download leaves no courses stored.
+				// The table is cleared when the reply says there are no courses.
 				db.ExecSQL ("DELETE FROM University");
 
 				if (jArray != null && jArray.Count > 0) {

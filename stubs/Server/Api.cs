@@ -247,7 +247,7 @@ namespace StandIn.Server
 			["id"] = c.Id, ["title"] = c.Title, ["description"] = c.Description, ["status"] = "1", ["uploaded"] = c.Date,
 			["credits"] = c.Credits, ["point"] = c.Point, ["effectivedate"] = c.Date, ["level"] = c.Level,
 			["url"] = "https://university.example/course.aspx?id=" + c.Id, ["image"] = "http://api.example/img/course/" + c.Id + ".png",
-			["test"] = c.Test ?? "",
+			["test"] = c.Test,
 			["viedo"] = c.Video != null || detail ? new { link = new { url = c.Video } } : null,
 			["product_type"] = c.Type,
 			["attached"] = c.Files.Count == 0 ? null : c.Files.Count == 1 && !detail ? new { file = (object)new { url = c.Files[0] } }

@@ -53,6 +53,9 @@ namespace CydaTec.Tests
 		/// <summary>Makes the server take ms longer over each request whose line contains part (a slow network).</summary>
 		protected static void Slow(string part, int ms) => server.Log = line => { if (line.Contains(part)) Thread.Sleep(ms); };
 
+		/// <summary>Makes the server fail (HTTP 500) each request whose line contains part.</summary>
+		protected static void Fails(string part) => server.Log = line => { if (line.Contains(part)) throw new InvalidOperationException("failed by the test"); };
+
 		/// <summary>Runs each command on the phone; gives the milliseconds they took.</summary>
 		protected long Millis(params string[] commands)
 		{

@@ -69,6 +69,9 @@ namespace CydaTec.Tests
 			Assert.Contains(SpringTitle, screen);
 			Assert.Contains("It's back", screen);
 			Assert.Contains("GA hit: &tid=UA-XXXXXXXX-2 &uid=tw.dealer &t=event &ec=Push &ea=Click &el=Spring is back", Run("log"));
+
+			// The next news push, opened while this article is shown, shows its own.
+			Assert.Contains("newsTitle \"New NB 15 Pro line-up\"", Run(Push("TW", "New line-up", "NEWS", Server.Store.News[2]), "open 0", "wait 0.8"));
 		}
 
 		[Fact]
@@ -76,6 +79,7 @@ namespace CydaTec.Tests
 		{
 			SignIn("tw.dealer", 0);
 			Assert.Contains("activity: MainLogonActivity", Run(Push("TW", "Promo", "Promo", Server.Store.News[0]), "open 0"));
+			Assert.Contains("activity: MainLogonActivity", Run("push TW Without extras {}", "open 0"));
 
 			foreach (var s in Server.Store.Sessions.Values) s.Superseded = true;
 			Assert.Contains("activity: MainActivity", Run(Push("TW", "China news", "news", Server.Store.News[3]), "open 0", "wait 0.8"));
@@ -96,6 +100,17 @@ namespace CydaTec.Tests
 			Assert.Contains("I/JPBroadcastReceiver: New NB line-up", log);
 			Assert.Contains("GA hit: &tid=UA-XXXXXXXX-2 &uid=tw.dealer &t=event &ec=Push &ea=Receive &el=New NB line-up", log);
 			Assert.DoesNotContain("For Australia", log);
+		}
+
+		[Fact]
+		public void ARefreshThatFailsLeavesItsArticlesToTheNextOne()
+		{
+			var news = Server.Store.News;
+			news[2].Modified = "soon";
+			SignIn("tw.dealer", 0);
+			news[2].Modified = "null";
+			Run("back", "launch", "wait 1");
+			Assert.Equal(1, Count(Run("log"), "News Content Update - " + news[0].Guid));
 		}
 
 		[Fact]

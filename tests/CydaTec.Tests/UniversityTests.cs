@@ -34,6 +34,11 @@ namespace CydaTec.Tests
 			Assert.Contains("tabs: [0] ALL * | [1] NOTEBOOK\n", screen);
 			Assert.Contains("(2 rows)", screen);
 			Assert.Contains("\"Notebook basics, 2nd edition\"", screen);
+
+			// A refresh whose course list fails keeps the courses stored.
+			Fails("/CourseList/");
+			Run("back", "back", "launch", "wait 1");
+			Assert.Contains("(2 rows)", Run("tap layout_AGP", "wait 2"));
 		}
 
 		[Fact]
@@ -93,6 +98,11 @@ namespace CydaTec.Tests
 			string offline = Run("item linearLayout2 0");
 			Assert.Contains("activity: UniversityCourseContentActivity", offline);
 			Assert.Contains("toast: No network connection", offline);
+
+			// A course no longer in the cache (a refresh dropped it after the list was shown): its page closes.
+			Rows("DELETE FROM University WHERE ID = 101");
+			Assert.Contains("activity: MainLogonActivity", Run("network on", "back", "item OpenCourseList 2"));
+			Assert.DoesNotContain("FATAL", Run("log"));
 		}
 
 		[Fact]
@@ -119,9 +129,13 @@ namespace CydaTec.Tests
 				Run("tap test_content", "back");
 				Assert.Contains("VIEW https://university.example/test.aspx?course=101&pkey=PKCN0001\n", Run("tap test_content") + "\n");
 
+				// Without a test link the test button opens nothing.
+				Server.Store.Courses.Single(c => c.Id == 101).Test = null;
+				Assert.Contains("activity: UniversityCourseContentActivity", Run("back", "back", "item OpenCourseList 1", "tap test_content"));
+
 				// A course gone from the server since the list was cached: its page closes.
 				Server.Store.Courses.RemoveAll(c => c.Id == 101);
-				Assert.Contains("activity: MainLogonActivity", Run("back", "back", "item OpenCourseList 1"));
+				Assert.Contains("activity: MainLogonActivity", Run("back", "item OpenCourseList 1"));
 				Assert.DoesNotContain("FATAL", Run("log"));
 			}
 			finally { Server.Log = null; }

@@ -24,6 +24,8 @@ namespace CydaTec.Adapters
         public AGPAdapter(FragmentManager p0, string sessionKey)
             : base(p0)
         {
+            // No tabs until the reply is read: a failed request or parse gives none.
+            Content = new string[0];
             try
             {
                 string[] data = Data.AGP(sessionKey);
@@ -46,7 +48,6 @@ namespace CydaTec.Adapters
             }
             catch (System.Exception e)
             {
-                // On any failure Content may stay unset and Count would then throw on first use.
                 string msg = e.Message;
             }
         }

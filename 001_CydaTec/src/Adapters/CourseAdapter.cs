@@ -25,6 +25,8 @@ namespace CydaTec.Adapters
         public CourseAdapter(Activity act, Android.Support.V4.App.FragmentManager p0, string sessionKey, string country, int versionCode)
             : base(p0)
         {
+            // No tabs until the product lines are read: an empty table or a failed query gives none.
+            Content = new string[0];
             try
             {
                 DataManagerHelper helper = new DataManagerHelper(act);
@@ -49,8 +51,6 @@ namespace CydaTec.Adapters
                         cursor.MoveToNext();
                     }
 
-                    // Only assigned when the table has rows; an empty table leaves Content as it
-                    // was before.
                     Content = (string[])strs.ToArray(typeof(string));
                 }
             }

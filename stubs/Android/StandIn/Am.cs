@@ -144,17 +144,17 @@ namespace StandIn
             else if ((f & ActivityFlags.ClearTop) != 0 && existing != null)
             {
                 foreach (var a in Stack.Skip(Stack.IndexOf(existing) + 1).Reverse().ToList()) Destroy(a);
-                if (singleTop) { Reuse(existing); return; }
+                if (singleTop) { Reuse(existing, intent); return; }
                 Destroy(existing);
                 top = Top;
             }
-            else if (singleTop && top != null && top.GetType() == type) { Reuse(top); return; }
+            else if (singleTop && top != null && top.GetType() == type) { Reuse(top, intent); return; }
             else if (attr?.LaunchMode == LaunchMode.SingleInstance && existing != null)
             {
                 if (top != existing && top.resumed) Pause(top);
                 Stack.Remove(existing);
                 Stack.Add(existing);
-                Reuse(existing);
+                Reuse(existing, intent);
                 return;
             }
             var next = type != null ? (Activity)Activator.CreateInstance(type) : new Outside(kind);
@@ -169,10 +169,30 @@ namespace StandIn
             if (top != null && !top.finishing && top.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) Destroy(top);
         }
 
-        static void Reuse(Activity a)
+        static void Reuse(Activity a, Intent intent)
         {
             if (a.resumed) Pause(a);
-            Resume(a);
+            a.PerformNewIntent(intent);
+            if (Stack.Contains(a) && !a.finishing) Resume(a);
+        }
+
+        /// <summary>Activity.Recreate: a new instance takes the old one's place, with its intent.</summary>
+        internal static void Recreate(Activity a)
+        {
+            UiLoop.Post(() =>
+            {
+                int i = Stack.IndexOf(a);
+                if (i < 0 || a.finishing) return;
+                bool shown = a.resumed;
+                var next = (Activity)Activator.CreateInstance(a.GetType());
+                next.intent = a.intent;
+                next.gen = Generation;
+                a.resultTarget = null;
+                Destroy(a);
+                Stack.Insert(i, next);
+                next.PerformCreate();
+                if (shown && !next.finishing) Resume(next);
+            });
         }
 
         internal static void Resume(Activity a)

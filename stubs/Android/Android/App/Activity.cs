@@ -29,7 +29,12 @@ namespace Android.App
 
         protected virtual void OnResume() { }
 
+        /// <summary>A new intent for this instance (single top or single instance), before it resumes.</summary>
+        protected virtual void OnNewIntent(Android.Content.Intent intent) { }
+
         internal void PerformCreate() => OnCreate(null);
+
+        internal void PerformNewIntent(Android.Content.Intent i) => OnNewIntent(i);
 
         internal void PerformResume() => OnResume();
 
@@ -76,7 +81,10 @@ namespace Android.App
 
         public ActionBar ActionBar => actionBar ??= new ActionBar.Impl(this);
 
-        public Android.Content.Intent Intent => intent;
+        public Android.Content.Intent Intent { get => intent; set => intent = value; }
+
+        /// <summary>Destroys this instance and creates a new one in its place, with Intent.</summary>
+        public void Recreate() => Am.Recreate(this);
 
         public MenuInflater MenuInflater => new MenuInflater(this);
 
