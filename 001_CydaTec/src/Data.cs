@@ -1293,11 +1293,11 @@ namespace CydaTec
 				
 				if(mode == 1)
 				{
-					url = String.Format("http://api.example/CydaTecWebApi/api/Dealer/?country={0}&VAT={1}&companyName={2}&companyState={3}&companyAddress={4}&contactFirstName={5}&contactLastName={6}&contactEmail={7}&contactPhone={8}&briveriaNews={9}", country, VAT, companyName, companyState, companyAddress, contactFirstName, contactLastName, contactEmail, contactPhone, briveriaNews);
+					url = String.Format("http://api.example/CydaTecWebApi/api/Dealer/?country={0}&VAT={1}&companyName={2}&companyState={3}&companyAddress={4}&contactFirstName={5}&contactLastName={6}&contactEmail={7}&contactPhone={8}&briveriaNews={9}", country, HttpUtility.UrlEncode(VAT), HttpUtility.UrlEncode(companyName), companyState, HttpUtility.UrlEncode(companyAddress), HttpUtility.UrlEncode(contactFirstName), HttpUtility.UrlEncode(contactLastName), HttpUtility.UrlEncode(contactEmail), HttpUtility.UrlEncode(contactPhone), briveriaNews);
 				}
 				else
 				{
-					url = String.Format("http://test.example/cydatec/api/Dealer/?country={0}&VAT={1}&companyName={2}&companyState={3}&companyAddress={4}&contactFirstName={5}&contactLastName={6}&contactEmail={7}&contactPhone={8}&briveriaNews={9}", country, VAT, companyName, companyState, companyAddress, contactFirstName, contactLastName, contactEmail, contactPhone, briveriaNews);
+					url = String.Format("http://test.example/cydatec/api/Dealer/?country={0}&VAT={1}&companyName={2}&companyState={3}&companyAddress={4}&contactFirstName={5}&contactLastName={6}&contactEmail={7}&contactPhone={8}&briveriaNews={9}", country, HttpUtility.UrlEncode(VAT), HttpUtility.UrlEncode(companyName), companyState, HttpUtility.UrlEncode(companyAddress), HttpUtility.UrlEncode(contactFirstName), HttpUtility.UrlEncode(contactLastName), HttpUtility.UrlEncode(contactEmail), HttpUtility.UrlEncode(contactPhone), briveriaNews);
 				}
 				
 				WebRequest request = WebRequest.Create(url);
@@ -1328,11 +1328,11 @@ namespace CydaTec
 				
 				if(mode == 1)
 				{
-					url = String.Format("http://api.example/CydaTecWebApi/api/Sales/?country={0}&companyName={1}&companyState={2}&companyAddress={3}&salesFirstName={4}&salesLastName={5}&salesEmail={6}&salesPhone={7}&briveriaNews={8}", country, companyName, companyState, companyAddress, salesFirstName, salesLastName, salesEmail, salesPhone, briveriaNews);
+					url = String.Format("http://api.example/CydaTecWebApi/api/Sales/?country={0}&companyName={1}&companyState={2}&companyAddress={3}&salesFirstName={4}&salesLastName={5}&salesEmail={6}&salesPhone={7}&briveriaNews={8}", country, HttpUtility.UrlEncode(companyName), companyState, HttpUtility.UrlEncode(companyAddress), HttpUtility.UrlEncode(salesFirstName), HttpUtility.UrlEncode(salesLastName), HttpUtility.UrlEncode(salesEmail), HttpUtility.UrlEncode(salesPhone), briveriaNews);
 				}
 				else
 				{
-					url = String.Format("http://test.example/cydatec/api/Sales/?country={0}&companyName={1}&companyState={2}&companyAddress={3}&salesFirstName={4}&salesLastName={5}&salesEmail={6}&salesPhone={7}&briveriaNews={8}", country, companyName, companyState, companyAddress, salesFirstName, salesLastName, salesEmail, salesPhone, briveriaNews);
+					url = String.Format("http://test.example/cydatec/api/Sales/?country={0}&companyName={1}&companyState={2}&companyAddress={3}&salesFirstName={4}&salesLastName={5}&salesEmail={6}&salesPhone={7}&briveriaNews={8}", country, HttpUtility.UrlEncode(companyName), companyState, HttpUtility.UrlEncode(companyAddress), HttpUtility.UrlEncode(salesFirstName), HttpUtility.UrlEncode(salesLastName), HttpUtility.UrlEncode(salesEmail), HttpUtility.UrlEncode(salesPhone), briveriaNews);
 				}
 				
 				WebRequest request = WebRequest.Create(url);

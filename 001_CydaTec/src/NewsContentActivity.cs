@@ -55,6 +55,8 @@ namespace CydaTec
 				Intent intent = new Intent (this, typeof(MainActivity));
 				intent.SetFlags (ActivityFlags.ClearTop);
 				this.StartActivity (intent);
+				Finish ();
+				return;
 
 			}
 

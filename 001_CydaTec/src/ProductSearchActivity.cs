@@ -92,11 +92,11 @@ namespace CydaTec
                     {
                         try
                         {
-                            if (ProductSearchList != null && ProductSearchList.Count > 0)
+                            if (ProductSearchList != null)
                             {
-                                // A search with no match returns one item with an empty hashed id,
-                                // so an empty first id means no results.
-                                if (ProductSearchList[0].ProductHashedId != null && !ProductSearchList[0].ProductHashedId.Equals("")) //skin 沒有搜尋到時會有一個空物件
+                                // A search with no match returns one item with an empty hashed id
+                                // (or no item), so an empty first id means no results.
+                                if (ProductSearchList.Count > 0 && ProductSearchList[0].ProductHashedId != null && !ProductSearchList[0].ProductHashedId.Equals("")) //skin 沒有搜尋到時會有一個空物件
                                 {
                                     list.Visibility = ViewStates.Visible;
                                     list.Adapter = new ProductSearchAdapter(this, ProductSearchList);
@@ -125,7 +125,6 @@ namespace CydaTec
             }
             else
             { Toast.MakeText(this, this.Resources.GetString(Resource.String.ErrorC01), ToastLength.Long).Show(); }
-            // An empty list from the server leaves both the list and the no-data text hidden.
             return true;
         }
 

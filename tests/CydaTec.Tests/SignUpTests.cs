@@ -13,7 +13,7 @@ namespace CydaTec.Tests
 		{
 			Run("launch", "tap buttonSignUp", "item spinnerSignUpRegion 2", "item spinnerSignUpCountry 0");
 			Assert.Contains("activity: SignUpSelectAccountTypeActivity", Run("tap buttonSignUpSelectCountryOk"));
-			string screen = Run("tap layoutAdvantageCompany", "item StateSpinner 1", "type CompanyName Acme Trading", "type TaxRegisteredNo 12345678", "tap buttonNext");
+			string screen = Run("tap layoutAdvantageCompany", "item StateSpinner 1", "type CompanyName Acme & Sons Trading", "type TaxRegisteredNo 12345678", "tap buttonNext");
 			Assert.Contains("subtitle: As a company", screen);
 			Assert.Contains("ErrorMessage \"Please fill in every field.\"", screen);
 			Run("type Address 1 Main Rd", "tap buttonNext", "type FirstName Mei", "type LastName Lin", "type PhoneMobile 0912345678", "tap ReceiveFlag");
@@ -28,7 +28,7 @@ namespace CydaTec.Tests
 			Assert.Contains("no activity on screen", Run("back"));
 			var s = Assert.Single(Server.Store.SignUps);
 			Assert.Equal("Dealer", s.Kind);
-			Assert.Equal("TW02|Acme Trading|12345678|1 Main Rd|Mei|Lin|0912345678|Y", string.Join("|", s.Fields["companyState"], s.Fields["companyName"],
+			Assert.Equal("TW02|Acme & Sons Trading|12345678|1 Main Rd|Mei|Lin|0912345678|Y", string.Join("|", s.Fields["companyState"], s.Fields["companyName"],
 				s.Fields["VAT"], s.Fields["companyAddress"], s.Fields["contactFirstName"], s.Fields["contactLastName"], s.Fields["contactPhone"], News(s)));
 		}
 
@@ -43,7 +43,7 @@ namespace CydaTec.Tests
 			Slow("/StateList/", 1500);
 			Assert.InRange(Millis("type Email ravi@example.in", "tap buttonNext", "wait 0.5"), 0, 1300);
 			Run("wait 1.5", "item spinnerSignUpState 1");
-			Assert.Contains("textViewFieldsRequired \"Please fill in the required fields.\"", Run("type editTextSignUpCompanyName Kumar Systems", "tap buttonSignUpStep2Done"));
+			Assert.Contains("textViewFieldsRequired \"Please fill in the required fields.\"", Run("type editTextSignUpCompanyName Kumar & Sons Systems", "tap buttonSignUpStep2Done"));
 			Slow("/Sales/", 1500);
 			Assert.InRange(Millis("type editTextSignUpAddress 12 MG Road", "tap buttonSignUpStep2Done", "wait 0.5"), 0, 1300);
 			Assert.Contains("Your account has been created", Run("wait 1.5"));
@@ -52,7 +52,7 @@ namespace CydaTec.Tests
 			Assert.Contains("no activity on screen", Run("back"));
 			var s = Assert.Single(Server.Store.SignUps);
 			Assert.Equal("Sales|IN|ravi@example.in", s.Kind + "|" + s.Country + "|" + s.Email);
-			Assert.Equal("IN02|Kumar Systems|12 MG Road|Ravi|Kumar|9876543210|N", string.Join("|", s.Fields["companyState"], s.Fields["companyName"],
+			Assert.Equal("IN02|Kumar & Sons Systems|12 MG Road|Ravi|Kumar|9876543210|N", string.Join("|", s.Fields["companyState"], s.Fields["companyName"],
 				s.Fields["companyAddress"], s.Fields["salesFirstName"], s.Fields["salesLastName"], s.Fields["salesPhone"], News(s)));
 		}
 

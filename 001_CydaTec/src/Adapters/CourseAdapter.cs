@@ -53,6 +53,7 @@ namespace CydaTec.Adapters
 
                     Content = (string[])strs.ToArray(typeof(string));
                 }
+                cursor.Close();
             }
             catch (System.Exception e)
             {

@@ -17,7 +17,7 @@ namespace CydaTec.Adapters
     {
         public static Resources res;
 
-        private static string[] Content = null;
+        private string[] Content = null;
 
         public ProductAdapter(FragmentManager p0, string[] productTabs)
             : base(p0)

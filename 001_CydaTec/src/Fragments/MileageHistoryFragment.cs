@@ -307,10 +307,9 @@ namespace CydaTec.Fragments
 										alertDialog1.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
 										{
 											Intent i = new Intent(Activity, typeof(MainActivity));
-											// ClearTask alone replaces the existing stack only when
-											// paired with NewTask; as set, the back stack is not
-											// cleared by this flag.
-											i.SetFlags(ActivityFlags.ClearTask);
+											// ClearTask with NewTask replaces the existing stack, so
+											// Back does not reach the signed-out screens.
+											i.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
 											StartActivity(i);
 											Activity.Finish();
 										});
@@ -375,7 +374,7 @@ namespace CydaTec.Fragments
 										alertDialog2.SetButton(Resources.GetString(Resource.String.DIALOG_OK), (sender, args) =>
 										{
 											Intent i = new Intent(Activity, typeof(MainActivity));
-											i.SetFlags(ActivityFlags.ClearTask);
+											i.SetFlags(ActivityFlags.ClearTask | ActivityFlags.NewTask);
 											StartActivity(i);
 											Activity.Finish();
 										});

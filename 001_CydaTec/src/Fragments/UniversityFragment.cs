@@ -107,6 +107,7 @@ namespace CydaTec.Fragments
                 m_PageIndicator.SetViewPager(m_ViewPager);
                 m_PageIndicator.CurrentItem = 0;
             }
+            if (cursor != null) cursor.Close();
 
         }
 

@@ -22,6 +22,8 @@ namespace Android.Database
         string GetString(int columnIndex);
 
         int GetInt(int columnIndex);
+
+        void Close();
     }
 
     internal sealed class RowsCursor : Java.Lang.Object, ICursor
@@ -41,6 +43,9 @@ namespace Android.Database
         public bool IsAfterLast => rows.Count == 0 || position == rows.Count;
 
         public bool MoveToFirst() => MoveTo(0);
+
+        /// <summary>The rows were read at once, so nothing stays open.</summary>
+        public void Close() { }
 
         public bool MoveToNext() => MoveTo(position + 1);
 
