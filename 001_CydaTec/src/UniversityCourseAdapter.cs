@@ -82,23 +82,5 @@ namespace CydaTec
             view.FindViewById<ImageView>(Resource.Id.image).SetUrlDrawable(item.image);
             return view;
         }
-
-        /// <summary>
-        /// Returns null for an empty or failed download (no network: the row shows no image).
-        /// </summary>
-        private Bitmap GetImageBitmapFromUrl(string url)
-        {
-            Bitmap imageBitmap = null;
-            using (var client = new WebClient())
-            {
-                byte[] imageBytes = null;
-                try { imageBytes = client.DownloadData(url); } catch (WebException) { }
-                if (imageBytes != null && imageBytes.Length > 0)
-                {
-                    imageBitmap = Android.Graphics.BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
-                }
-            }
-            return imageBitmap;
-        }
     }
 }

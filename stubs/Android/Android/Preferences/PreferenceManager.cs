@@ -121,23 +121,21 @@ namespace Android.Preferences
                 return this;
             }
 
-            public void Apply()
-            {
-                lock (changes)
-                {
-                    prefs.Apply(changes, false);
-                    changes.Clear();
-                }
-            }
+            public void Apply() => Save(false);
 
             public bool Commit()
             {
+                Save(true);
+                return true;
+            }
+
+            private void Save(bool now)
+            {
                 lock (changes)
                 {
-                    prefs.Apply(changes, true);
+                    prefs.Apply(changes, now);
                     changes.Clear();
                 }
-                return true;
             }
         }
     }
