@@ -227,10 +227,6 @@ namespace CydaTec
 				ret = ret.Replace("\\t", "");
 				ret = ret.Replace("\\\"", "\"");
 				
-				int test_a = ret.IndexOf("\\\\\\\"");
-				int test_b = ret.IndexOf("\\\\\"");
-				int test_c = ret.IndexOf("\\\"");
-				
 				int fisrt = ret.IndexOf('<');
 				int last = ret.LastIndexOf('>');
 				

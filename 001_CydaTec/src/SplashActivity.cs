@@ -248,7 +248,7 @@ namespace CydaTec
                             editor.PutString("IsECash", isECash);
                         }
 
-                        if (((string)country).ToString().ToLower().Equals("china"))
+                        if (country.ToLower().Equals("china"))
                         {
                             editor.PutString("CountryCode", "CN");
                             editor.PutString("pKey", user[8]);

@@ -323,7 +323,7 @@ namespace CydaTec.Fragments
 			}
             
 			Activity.SupportFragmentManager.BeginTransaction ().Replace (Resource.Id.MainTabHostContent, currentFragment).Commit ();
-			((Android.App.Activity) Activity).ActionBar.Title = ActionBarTitle;
+			Activity.ActionBar.Title = ActionBarTitle;
         } 
 
         /// <summary>
@@ -384,10 +384,6 @@ namespace CydaTec.Fragments
             agp.name = Resources.GetString(Resource.String.Function_AGPForum);
             agp.icon = Resource.Drawable.AGP;
             agp.drawerIcon = Resource.Drawable.main_agp;
-
-            // These lookups are not used. AGP visibility depends only on the account flag.
-            var arrays = Resources.GetStringArray(Resource.Array.HasAGPCountry);
-            var index = Array.IndexOf(Resources.GetStringArray(Resource.Array.HasAGPCountry), countryCode);
 
             if (isAGP.Equals("Y"))
                 currentList.Add(agp);

@@ -165,31 +165,31 @@ namespace CydaTec.Fragments
                                     txtWorkOrder.Text = "";
                                     _imageView.SetBackgroundDrawable(null);
                                     _filePath = ""; _file = null;
-                                    ((RelativeLayout)view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1)).Visibility = ViewStates.Gone;
+                                    view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Gone;
                                     Android.Widget.Toast.MakeText(Activity, Resources.GetString(Resource.String.insert_success), Android.Widget.ToastLength.Short).Show();
                                     MainLogonActivity.m_ViewPager.Adapter.NotifyDataSetChanged();
                                 }
                                 catch (Exception Exce)
                                 {
-                                    ((RelativeLayout)view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1)).Visibility = ViewStates.Visible;
+                                    view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Visible;
                                     textViewNotice.Text = "Data write failure: " + Exce.Message;
                                 }
                             }
                             else
                             {
-                                ((RelativeLayout)view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1)).Visibility = ViewStates.Visible;
+                                view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Visible;
                                 textViewNotice.Text = Resources.GetString(Resource.String.SNumber_exist);
                             }
                         }
                         else
                         {
-                            ((RelativeLayout)view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1)).Visibility = ViewStates.Visible;
+                            view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Visible;
                             textViewNotice.Text = Resources.GetString(Resource.String.txtView_msg);
                         }
                     }
                     else
                     {
-                        ((RelativeLayout)view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1)).Visibility = ViewStates.Visible;
+                        view.FindViewById<RelativeLayout>(Resource.Id.relativeLayout1).Visibility = ViewStates.Visible;
                         textViewNotice.Text = Resources.GetString(Resource.String.txtSerialNo_msg);
                     }
                 });

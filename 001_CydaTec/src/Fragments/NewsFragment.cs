@@ -104,15 +104,15 @@ namespace CydaTec.Fragments
                     }
                     else
                     {
-                        ((LinearLayout)ContentView.FindViewById<LinearLayout>(Resource.Id.setting_layout)).Visibility = ViewStates.Visible;
-                        ((ListView)ContentView.FindViewById<ListView>(Resource.Id.lstItems)).Visibility = ViewStates.Gone;
+                        ContentView.FindViewById<LinearLayout>(Resource.Id.setting_layout).Visibility = ViewStates.Visible;
+                        ContentView.FindViewById<ListView>(Resource.Id.lstItems).Visibility = ViewStates.Gone;
                     }
                 }
                 catch (System.Exception Exce)
                 {
                     string error = Exce.Message;
-                    ((LinearLayout)ContentView.FindViewById<LinearLayout>(Resource.Id.setting_layout)).Visibility = ViewStates.Visible;
-                    ((ListView)ContentView.FindViewById<ListView>(Resource.Id.lstItems)).Visibility = ViewStates.Gone;
+                    ContentView.FindViewById<LinearLayout>(Resource.Id.setting_layout).Visibility = ViewStates.Visible;
+                    ContentView.FindViewById<ListView>(Resource.Id.lstItems).Visibility = ViewStates.Gone;
                 }
             }
             else
