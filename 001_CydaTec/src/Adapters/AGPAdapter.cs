@@ -21,8 +21,8 @@ namespace CydaTec.Adapters
         private static string[] Content;
         private List<AGPItem> datas;
 
-        public AGPAdapter(FragmentManager p0, string sessionKey)
-            : base(p0)
+        public AGPAdapter(FragmentManager fm, string sessionKey)
+            : base(fm)
         {
             // No tabs until the reply is read: a failed request or parse gives none.
             Content = new string[0];
@@ -64,9 +64,9 @@ namespace CydaTec.Adapters
             return new AGPDetailFragment(datas[index]);
         }
 
-        public override ICharSequence GetPageTitleFormatted(int p0)
+        public override ICharSequence GetPageTitleFormatted(int position)
         {
-            return new Java.Lang.String(Content[p0 % Content.Length].ToUpper());
+            return new Java.Lang.String(Content[position % Content.Length].ToUpper());
         }
     }
 }

@@ -22,8 +22,8 @@ namespace CydaTec.Adapters
         private static string[] Content;
         private List<UniversityCourseTypeItem> datas = new List<UniversityCourseTypeItem>();
 
-        public CourseAdapter(Activity act, Android.Support.V4.App.FragmentManager p0, string sessionKey, string country, int versionCode)
-            : base(p0)
+        public CourseAdapter(Activity act, Android.Support.V4.App.FragmentManager fm, string sessionKey, string country, int versionCode)
+            : base(fm)
         {
             // No tabs until the product lines are read: an empty table or a failed query gives none.
             Content = new string[0];
@@ -79,9 +79,9 @@ namespace CydaTec.Adapters
             }
         }
 
-        public override ICharSequence GetPageTitleFormatted(int p0)
+        public override ICharSequence GetPageTitleFormatted(int position)
         {
-            return new Java.Lang.String(Content[p0 % Content.Length].ToUpper());
+            return new Java.Lang.String(Content[position % Content.Length].ToUpper());
         }
 
         public override int GetItemPosition(Java.Lang.Object @object)

@@ -30,10 +30,10 @@ namespace CydaTec.Adapters
         private FragmentManager fm;
         private List<Android.Support.V4.App.Fragment> fragments;
 
-        public MileageAdapter(FragmentManager p0)
-            : base(p0)
+        public MileageAdapter(FragmentManager fm)
+            : base(fm)
         {
-            fm = p0;
+            this.fm = fm;
         }
 
         public override int Count
@@ -54,7 +54,7 @@ namespace CydaTec.Adapters
             }
         }
 
-        public override ICharSequence GetPageTitleFormatted(int p0)
+        public override ICharSequence GetPageTitleFormatted(int position)
         {
             // Titles are null because the indicator draws icons for these tabs.
             return null;

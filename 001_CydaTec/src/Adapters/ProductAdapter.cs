@@ -19,8 +19,8 @@ namespace CydaTec.Adapters
 
         private string[] Content = null;
 
-        public ProductAdapter(FragmentManager p0, string[] productTabs)
-            : base(p0)
+        public ProductAdapter(FragmentManager fm, string[] productTabs)
+            : base(fm)
         {
             try
             {
@@ -54,11 +54,11 @@ namespace CydaTec.Adapters
             }
         }
 
-        public override ICharSequence GetPageTitleFormatted(int p0)
+        public override ICharSequence GetPageTitleFormatted(int position)
         {
             // Modulo wraps the position over the titles, e.g. position 5 with two titles shows
             // title 1.
-            return new Java.Lang.String(Content[p0 % Content.Length].ToUpper());
+            return new Java.Lang.String(Content[position % Content.Length].ToUpper());
         }
     }
 }
