@@ -58,9 +58,8 @@ namespace CydaTec
 			SupportActionBar.SetDisplayHomeAsUpEnabled (true);
 			SupportActionBar.Title = Resources.GetString (Resource.String.Registration);			
 
-			LinearLayout layoutAdvantageWebsite = FindViewById<LinearLayout> (Resource.Id.layoutAdvantageCompany);
-			// Despite the field name, this handler belongs to the Company option.
-			layoutAdvantageWebsite.Click += delegate {
+			LinearLayout layoutAdvantageCompany = FindViewById<LinearLayout> (Resource.Id.layoutAdvantageCompany);
+			layoutAdvantageCompany.Click += delegate {
 				ga.eventTracking (this, "SignUp/MemberType", userName, "Click", "Company");
 
 				// The choice is saved only when a network is available; offline taps store nothing
@@ -82,9 +81,8 @@ namespace CydaTec
 				}
 			};
 
-			LinearLayout layoutAdvantageStore = FindViewById<LinearLayout> (Resource.Id.layoutAdvantageIndividual);
-			// Despite the field name, this handler belongs to the Individual option.
-			layoutAdvantageStore.Click += delegate {
+			LinearLayout layoutAdvantageIndividual = FindViewById<LinearLayout> (Resource.Id.layoutAdvantageIndividual);
+			layoutAdvantageIndividual.Click += delegate {
 				ga.eventTracking (this, "SignUp/MemberType", userName, "Click", "Individual");
 				if (Data.checkNetwork (this)) {
 

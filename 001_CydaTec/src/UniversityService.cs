@@ -128,13 +128,13 @@ namespace CydaTec
 						values.Put ("COURSE_TEST", jArray [i] ["test"].ToString ());
 
 						if (jArray [i] ["viedo"].HasValues) {
-							JToken artistToken = jArray [i] ["viedo"] ["link"];
-							var artistContainer = (JContainer)artistToken;
+							JToken linkToken = jArray [i] ["viedo"] ["link"];
+							var links = (JContainer)linkToken;
 
 							List<string> urlvalues = new List<string> ();
 							// Several links arrive as an array and a single link as an object;
 							// this loop keeps only the first link.
-							if (artistContainer.Count > 1) {
+							if (links.Count > 1) {
 								for (int vi = 0; vi < 1; vi++) {
 									urlvalues.Add (jArray [i] ["viedo"] ["link"] [vi] ["url"].ToString ());
 								}

@@ -82,13 +82,13 @@ namespace CydaTec.Fragments
 
                         if (result.Length > 0)
                         {
-                            foreach (string[] db in result)
+                            foreach (string[] item in result)
                             {
                                 NewsItem news = new NewsItem();
-                                news.guid = db[1];
-                                news.title = db[0];
-                                news.content = db[1];
-                                news.create_date = db[2];
+                                news.guid = item[1];
+                                news.title = item[0];
+                                news.content = item[1];
+                                news.create_date = item[2];
                                 datas.Add(news);
                                 GuidList.Add(news.guid);
                             }
@@ -124,14 +124,14 @@ namespace CydaTec.Fragments
         }
         void listView_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
         {
-            Intent snrkey = new Intent(Activity, typeof(NewsContentActivity));
-            snrkey.PutExtra("Title",datas[e.Position].title);
-            snrkey.PutExtra("Date", datas[e.Position].create_date);
-            snrkey.PutExtra("Guid", datas[e.Position].guid);
-            snrkey.PutExtra("Content", datas[e.Position].content);
-            snrkey.PutStringArrayListExtra("NewsGuid", GuidList);
+            Intent intent = new Intent(Activity, typeof(NewsContentActivity));
+            intent.PutExtra("Title",datas[e.Position].title);
+            intent.PutExtra("Date", datas[e.Position].create_date);
+            intent.PutExtra("Guid", datas[e.Position].guid);
+            intent.PutExtra("Content", datas[e.Position].content);
+            intent.PutStringArrayListExtra("NewsGuid", GuidList);
             ga.eventTracking(Activity, "News", userName, "Click", datas[e.Position].title);
-            StartActivity(snrkey);
+            StartActivity(intent);
         }
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
         {
