@@ -212,7 +212,7 @@ namespace CydaTec
 
                 attached.LayoutParameters = layoutParame;
 
-                attached.Click += (param0, param1) =>
+                attached.Click += (sender, e) =>
                     {
 						ga.eventTracking(this, "University/Content/" + strCourseTitle, userName, "Click", "Material");
 						if (Data.checkNetwork(this))
@@ -241,7 +241,7 @@ namespace CydaTec
             // A null video URL hides both the video tile and its section.
             if (datas.viedo.link.url != null)
             {
-                Video.Click += (param0, param1) =>
+                Video.Click += (sender, e) =>
                     {
 						ga.eventTracking(this, "University/Content/" + strCourseTitle, userName, "Click", "Video");
 						if (Data.checkNetwork(this))
@@ -266,7 +266,7 @@ namespace CydaTec
             if (!string.IsNullOrEmpty(datas.test))
             {
                 Button test = this.FindViewById<Button>(Resource.Id.test_content);  
-                test.Click += (param0, param1) =>
+                test.Click += (sender, e) =>
                     {
 						ga.eventTracking(this, "University/Content/" + strCourseTitle, userName, "Click", "Testing");
 						if (Data.checkNetwork(this))

@@ -490,8 +490,8 @@ namespace CydaTec.Fragments
         }
         public bool checkNetwork()
         {
-            Android.Net.ConnectivityManager cwjManager = (Android.Net.ConnectivityManager)Activity.ApplicationContext.GetSystemService(Android.Content.Context.ConnectivityService);
-            Android.Net.NetworkInfo info = cwjManager.ActiveNetworkInfo;
+            Android.Net.ConnectivityManager connectivityManager = (Android.Net.ConnectivityManager)Activity.ApplicationContext.GetSystemService(Android.Content.Context.ConnectivityService);
+            Android.Net.NetworkInfo info = connectivityManager.ActiveNetworkInfo;
             if (info == null || !info.IsAvailable)
             {
                 return false;
