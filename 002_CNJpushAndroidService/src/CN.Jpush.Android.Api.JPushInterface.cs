@@ -9,23 +9,23 @@ namespace CN.Jpush.Android.Api {
 	public partial class JPushInterface : global::Java.Lang.Object {
 
 		[Register ("ACTION_MESSAGE_RECEIVED")]
-		public const string ActionMessageReceived = (string) "cn.jpush.android.intent.MESSAGE_RECEIVED";
+		public const string ActionMessageReceived = "cn.jpush.android.intent.MESSAGE_RECEIVED";
 		[Register ("ACTION_NOTIFICATION_OPENED")]
-		public const string ActionNotificationOpened = (string) "cn.jpush.android.intent.NOTIFICATION_OPENED";
+		public const string ActionNotificationOpened = "cn.jpush.android.intent.NOTIFICATION_OPENED";
 		[Register ("ACTION_NOTIFICATION_RECEIVED")]
-		public const string ActionNotificationReceived = (string) "cn.jpush.android.intent.NOTIFICATION_RECEIVED";
+		public const string ActionNotificationReceived = "cn.jpush.android.intent.NOTIFICATION_RECEIVED";
 		[Register ("ACTION_REGISTRATION_ID")]
-		public const string ActionRegistrationId = (string) "cn.jpush.android.intent.REGISTRATION";
+		public const string ActionRegistrationId = "cn.jpush.android.intent.REGISTRATION";
 		[Register ("EXTRA_ALERT")]
-		public const string ExtraAlert = (string) "cn.jpush.android.ALERT";
+		public const string ExtraAlert = "cn.jpush.android.ALERT";
 		[Register ("EXTRA_EXTRA")]
-		public const string ExtraExtra = (string) "cn.jpush.android.EXTRA";
+		public const string ExtraExtra = "cn.jpush.android.EXTRA";
 		[Register ("EXTRA_MESSAGE")]
-		public const string ExtraMessage = (string) "cn.jpush.android.MESSAGE";
+		public const string ExtraMessage = "cn.jpush.android.MESSAGE";
 		[Register ("EXTRA_NOTIFICATION_ID")]
-		public const string ExtraNotificationId = (string) "cn.jpush.android.NOTIFICATION_ID";
+		public const string ExtraNotificationId = "cn.jpush.android.NOTIFICATION_ID";
 		[Register ("EXTRA_REGISTRATION_ID")]
-		public const string ExtraRegistrationId = (string) "cn.jpush.android.REGISTRATION_ID";
+		public const string ExtraRegistrationId = "cn.jpush.android.REGISTRATION_ID";
 
 		internal static IntPtr java_class_handle;
 		internal static new IntPtr class_ref {
