@@ -32,7 +32,6 @@ namespace StandIn
             Imei = "356938035643809";
             InstalledPackages.Clear();
             PushTags.Clear();
-            Android.Preferences.SharedPreferencesFile.Forget(); // the databases closed with the process (Am.End)
             JPush.PushService.Reset();
         }
 
